@@ -186,7 +186,7 @@ namespace Plank
 
             // A new list is made every frame, so a caller holding the previous
             // CurrentBoneTransforms keeps last frame's pose.
-            m_CurrentBoneTransforms = new FullBoneList(baseBones);
+            m_CurrentBoneTransforms = new FullBoneList((IList<Matrix>)baseBones);
 
             #region Update all Tracks
             // All tracks advance before any blending so every track is sampled at the same time in

@@ -30,8 +30,8 @@ namespace Plank
 		#region Constructors
 		public Camera(Vector3 vPosition, Vector3 vInterest, Vector3 vCenterOfBounds,
 			float fFieldOfView, float fAspectRatio, float fClipPlaneNear, float fClipPlaneFar,
-			float? fClosestDistanceToCOB, float? fFurthestDistanceFromCOB, float? fLowestCameraAngle,
-			float? fLowestCameraY)
+			float? fClosestDistanceToCOB = null, float? fFurthestDistanceFromCOB = null, float? fLowestCameraAngle = null,
+			float? fLowestCameraY = null)
 		{
 			m_fFieldOfView = fFieldOfView;
 			m_fAspectRatio = fAspectRatio;

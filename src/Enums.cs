@@ -65,6 +65,10 @@ namespace Plank
     {
         Default,
         Reference,
+        // The single-threaded app's manager is the default one; there is no reference rasterizer
+        // on this platform, so RefRast starts the same device.
+        GDMTTYPE_SINGLETREDAPP = Default,
+        InitWithRefRast = Default,
     }
 
     public enum GenericEye
@@ -174,6 +178,7 @@ namespace Plank
     {
         DebugOnly,
         Normal,
+        None,
     }
 
     public enum PlayableSoundExistence

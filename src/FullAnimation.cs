@@ -153,14 +153,14 @@ namespace Plank
             for (int ai = 0, an = m_CustomAvatarAnimationDataLoaded.Length; ai < an; ai++)
             {
                 CustomAvatarAnimation.CustomAvatarAnimationData cad = m_CustomAvatarAnimationDataLoaded[ai];
-                for (int ki = 0; ki < cad.Keyframes.Count - th.iMaxBones; ki += th.iMaxBones)
+                for (int ki = 0; ki < cad.Keyframes.Count - GLOBALSETTINGS.iAssumedBones; ki += GLOBALSETTINGS.iAssumedBones)
                 {
-                    TimeSpan tsf1Time = cad.Keyframes[ki + th.iMaxBones].Time - cad.Keyframes[ki].Time;
+                    TimeSpan tsf1Time = cad.Keyframes[ki + GLOBALSETTINGS.iAssumedBones].Time - cad.Keyframes[ki].Time;
                     TimeSpan tsf2Time = tsCommonDuration - tsf1Time;
                 }
 
                 TimeSpan tsTransformsDuration =
-                    cad.Keyframes[th.iMaxBones].Time - cad.Keyframes[0].Time;
+                    cad.Keyframes[GLOBALSETTINGS.iAssumedBones].Time - cad.Keyframes[0].Time;
             }
         }
 
@@ -192,8 +192,8 @@ namespace Plank
             // Keyframes are stored iMaxBones per frame, so frame numbers are multiplied by
             // iMaxBones to get keyframe indices. The end index adds iLastBone so the whole last
             // frame is included.
-            int iKFStart = th.iMaxBones * this.iStartFrame;
-            int iKFEnd = th.iMaxBones * this.iEndFrame + th.iLastBone;                       
+            int iKFStart = GLOBALSETTINGS.iAssumedBones * this.iStartFrame;
+            int iKFEnd = GLOBALSETTINGS.iAssumedBones * this.iEndFrame + (GLOBALSETTINGS.iAssumedBones - 1);                       
                                     
             // Loop through all.
             for (int fni = 0; fni < fnsToProcess; fni++)
@@ -271,7 +271,7 @@ namespace Plank
             List<CustomAvatarAnimation.AvatarKeyFrame> keyframes =
                 m_CustomAvatarAnimationDataLoaded[0].Keyframes;
 
-            TimeSpan ts = keyframes[th.iMaxBones].Time - keyframes[0].Time;
+            TimeSpan ts = keyframes[GLOBALSETTINGS.iAssumedBones].Time - keyframes[0].Time;
 
             return ts;
         }

@@ -367,6 +367,7 @@ namespace Plank
         //this should be the number of bones in an Avatar;
         //otherwise, things may break when any unassigned bone expects it to be the Identity
         public const int iAssumedBones = 71;
+        public const bool bDrawHitGrids = false;
 
         //file origins
         public const string szFullAnimationsFile = @"Content\XML\Cinema\Animations.XML";

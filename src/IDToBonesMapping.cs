@@ -3,10 +3,8 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Avatar;
 
 
-using AvatarCustomAnimation;
 using Microsoft.Xna.Framework.Net;
 namespace Plank
 {

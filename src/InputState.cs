@@ -293,7 +293,7 @@ namespace Plank
                         IsNewButtonPress(button, PlayerIndex.Four, out playerIndex));
             }
         }
-        public bool IsNewButtonPress(Buttons button, PlayerIndex? controllingPlayer)
+        public bool IsNewButtonPress(Buttons button, PlayerIndex? controllingPlayer = null)
         {
             PlayerIndex playerIndex;
             return IsNewButtonPress(button, controllingPlayer, out playerIndex);

@@ -17,7 +17,7 @@ namespace Plank
         private float m_fPercentageOfCurrentItem;
         private readonly float[] m_fItemWeights;
 
-        public LoadProgressManager(float[] fItemWeights)
+        public LoadProgressManager(params float[] fItemWeights)
         {
             m_fItemWeights = fItemWeights;
             // The total is summed but nothing is done with it here.

@@ -78,4 +78,11 @@ namespace Plank
     }
 
     #endregion MenuActionEventArgs
+
+    /// <summary>
+    /// Tag type of a MenuActionEventArgs that carries no tag.
+    /// </summary>
+    public class NO_TAG
+    {
+    }
 }

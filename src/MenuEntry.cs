@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using MyUtilities;
 #endregion
 
 namespace Plank
@@ -321,7 +320,7 @@ namespace Plank
 					vMebPositionBase = vPosition;
 					Vector2 vMebSize;
 
-					if (p.mebSizeType == MEBSizeType.Absoulte)
+					if (p.mebSizeType == MEBSizeType.Constant)
 					{
 						vMebSize = p.vSize;
 					}

@@ -115,7 +115,7 @@ namespace Plank
             Texture2D m_TitleTexture = null;
         #endregion
 
-        public MenuScreen(string p_menuTitle, float p_fMenuTitleHeight, float p_fMenuEntryHeight, eAlignHoriz p_FontJustification, MenuVerticalAlignment p_MenuVerticalAlignment, INFOGLYPHS[] infoGlyphArray)
+        public MenuScreen(string p_menuTitle, float p_fMenuTitleHeight, float p_fMenuEntryHeight, eAlignHoriz p_FontJustification, MenuVerticalAlignment p_MenuVerticalAlignment, INFOGLYPHS[] infoGlyphArray = null)
             : this(p_menuTitle, p_fMenuTitleHeight, p_fMenuEntryHeight, p_FontJustification, p_MenuVerticalAlignment, infoGlyphArray, null)
         {
         }
@@ -1256,7 +1256,7 @@ namespace Plank
                 Vector2 vTitleTextSize = new Vector2( SharedFonts.StringLengthFromHeight(menuTitle, FontMainMenuTitle, this.m_fMenuTitleHeight), this.m_fMenuTitleHeight);
                 Vector2 vActualOrWithScaleSize;
 
-                if (this.m_TitleMEBImage.mebSizeType == MebSizeType.Actual)
+                if (this.m_TitleMEBImage.mebSizeType == MEBSizeType.Constant)
                 {
                     vActualOrWithScaleSize = this.m_TitleMEBImage.vSize;
                 }

@@ -157,7 +157,7 @@ namespace Plank
 
             // Wraps past the last value to off, so count must follow the last real choice.
             int iNext = (int)m_Options.BGM + 1;
-            if (iNext == (int)(BackgroundMusic.count))
+            if (iNext == (int)(BackgroundMusic.MAX))
             {
                 iNext = (int)BackgroundMusic.off;
             }

@@ -416,8 +416,8 @@ namespace Plank
             MEBImage p_mebImageAllEntriesBG,
             MEBImage p_mebImageAllEntriesSel,
             MEBOrder p_mebOrder,
-            MEBImage p_mebImageTitle,
-            TransitionFunction p_transitionFunction
+            MEBImage p_mebImageTitle = null,
+            TransitionFunction p_transitionFunction = null
             )
         {
             mebAllEntries = new MEB(p_mebImageAllEntriesBG, p_mebImageAllEntriesSel, p_mebOrder);

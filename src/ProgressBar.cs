@@ -213,7 +213,7 @@ namespace Plank
 			//
 			//	DRAW
 			//
-			if (m_DrawOrder == ProgressBarDrawOrder.BGTextureFirst)
+			if (m_DrawOrder == ProgressBarDrawOrder.StaticOnBottom)
 			{
 				HELPSPRITE.DrawSprite(spriteBatch, m_texStatic, m_BGFloatRect, 0, SpriteEffects.None, color);
 				if (m_texDynamic != null)

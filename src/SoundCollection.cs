@@ -401,10 +401,10 @@ namespace Plank
             PlayableSoundInternal.CreatePlayableSound(
                 soundEffectMeta: soundEffectMeta,
                 iHandle: m_iNextHandle,
-                bDisposeWhenStopped: bDisposeWhenStopped,
+                bOneShot: bDisposeWhenStopped,
                 szName: szName,
                 playableSound: out playableSound,
-                playableSoundManaged: out playableSoundManaged
+                playableSoundForSoundManager: out playableSoundManaged
                 );
             
             playableSoundManaged.VolumeGlobal = m_fVolumeGlobal;
