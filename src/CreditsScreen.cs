@@ -61,7 +61,7 @@ namespace Plank
 			//
 			//	Fill out m_CS (Credit Settings)
 			//
-			XElement el = XElement.Load(m_szCreditsXMLFile);
+			XElement el = XElement.Load(HELPSTORAGE.FileOpen(m_szCreditsXMLFile));
 			m_CS.fDefaultFontHeight = HELPXML.GetFloat(el, "DEFAULTFONTHEIGHT");
 			m_CS.fLineSpacing = HELPXML.GetFloat(el, "LINESPACING");
 			// SCROLLPERSECOND is stored negated, so a positive value in the file makes the lines

@@ -55,7 +55,7 @@ namespace Plank
 			Timer tmrLocalLogUnused = new Timer();
 			m_TextItemList = new List<TEXTITEM>();
 			m_BitMapItemList = new List<BITMAPITEM>();
-			XElement el = XElement.Load(m_szXMLFile);
+			XElement el = XElement.Load(HELPSTORAGE.FileOpen(m_szXMLFile));
 			foreach (XElement el2 in el.Elements("TEXTITEM"))
 			{
 				TEXTITEM ti = new TEXTITEM();

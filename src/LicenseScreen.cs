@@ -231,7 +231,7 @@ namespace Plank
                 vPosition.X = m_Alignments[i] == eAlignHoriz.Center ? 0 : ScreenMath.LeftOfSafeArea + 3;
                 vPosition.Y = m_fStringY[i];
 
-                SharedFonts.DrawString(spriteBatch, m_Font, m_szColumn1Values[i], vPosition, thisColor, m_fStringHeights[i], m_Alignments[i], eAlignVert.Center);
+                SharedFonts.DrawString(spriteBatch, m_Font, m_szColumn1Values[i], vPosition, thisColor, m_fStringHeights[i], m_Alignments[i], eAlignVert.Center, false);
 			}
             
             m_InfoGlyphs.Draw(spriteBatch, TransitionAlpha);

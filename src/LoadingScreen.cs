@@ -149,7 +149,7 @@ namespace Plank
             Timer timer = new Timer();
             string szFile = "Content\\XML\\Licenses.xml";
             HELPSTORAGE.FileExists(szFile);
-            XElement licenses = XElement.Load(szFile);
+            XElement licenses = XElement.Load(HELPSTORAGE.FileOpen(szFile));
             IEnumerable<XElement> licensesXML =
 
                 from el in licenses.Elements("Row")
@@ -175,7 +175,7 @@ namespace Plank
 
             string szFile = "Content\\XML\\FreeSounds.xml";
             HELPSTORAGE.FileExists(szFile);
-            XElement licenses = XElement.Load(szFile);
+            XElement licenses = XElement.Load(HELPSTORAGE.FileOpen(szFile));
             IEnumerable<XElement> licensesXML =
 
                 from el in licenses.Elements("Row")
@@ -219,7 +219,7 @@ namespace Plank
             List<SceneDescriptor> scenes = new List<SceneDescriptor>();
             string szFile = "Content\\XML\\Scenes.xml";
             HELPSTORAGE.FileExists(szFile);
-            XElement sceneDescriptors = XElement.Load(szFile);
+            XElement sceneDescriptors = XElement.Load(HELPSTORAGE.FileOpen(szFile));
             int currSceneIndex = 0;
             IEnumerable<XElement> sceneDescriptorsXML =
 
@@ -305,9 +305,9 @@ namespace Plank
         public override void Draw(SpriteBatch spriteBatch)
         {
             base.Draw(spriteBatch);
-            // m_LoadProgressManager is created by the loading thread. Draw assumes it already
-            // exists by the first frame.
-            float percentage = m_LoadProgressManager.TotalPercentage;
+            // m_LoadProgressManager is created by the loading thread, so a frame drawn before it
+            // exists shows no progress.
+            float percentage = (m_LoadProgressManager == null) ? 0 : m_LoadProgressManager.TotalPercentage;
             spriteBatch.Begin();
 
             Vector2 v2LeftFly = new Vector2(100, 0);
@@ -331,7 +331,7 @@ namespace Plank
                     pos.Y += 20f;
                     pos.Y += 6;
                     SharedFonts.DrawString(spriteBatch, eFonts.Miramonte_Bold, "Warning: Planking upon elevated surfaces\nor near animals can result in bodily harm.\nDo not attempt the following scenes in real life",
-                        pos, Color.White, 12f, eAlignHoriz.Center, eAlignVert.Center);
+                        pos, Color.White, 12f, eAlignHoriz.Center, eAlignVert.Center, false);
                     // The warning sound starts on the first frame the skull is drawn, which is
                     // only after the graphics have loaded.
                     if (m_Warning == null)
@@ -357,7 +357,7 @@ namespace Plank
             }
             m_ProgressBar.CurrentProgress = percentage;
             m_ProgressBar.Draw(spriteBatch, Color.White);
-            SharedFonts.DrawString(spriteBatch, eFonts.Miramonte_Bold, "Loading", GLOBALSETTINGS.vLoadingTextPos, Color.White, 5, eAlignHoriz.Center, eAlignVert.Center);
+            SharedFonts.DrawString(spriteBatch, eFonts.Miramonte_Bold, "Loading", GLOBALSETTINGS.vLoadingTextPos, Color.White, 5, eAlignHoriz.Center, eAlignVert.Center, false);
             spriteBatch.End();
         }
     }

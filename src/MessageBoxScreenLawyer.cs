@@ -9,7 +9,7 @@ namespace Plank
 {
     /// <summary>
     /// Message box that ignores input and hides its button glyphs for the first 2000 ms. After that
-    /// only a new A press closes it.
+    /// only a new A (or Enter) press closes it.
     /// </summary>
     internal class MessageBoxScreenLawyer : MessageBoxScreen
     {
@@ -30,7 +30,8 @@ namespace Plank
             // This replaces the base input handling, so taps and cancel never close this box.
             if (m_Timer.IsDone)
             {
-                if (input.IsNewButtonPress(Buttons.A, null))
+                PlayerIndex playerIndex;
+                if (input.IsNewButtonPress(Buttons.A, null) || input.IsNewKeyPress(Keys.Enter, null, out playerIndex))
                 {
                     ExitScreen();
                 }

@@ -69,6 +69,7 @@ namespace Plank
         void InitTestParams(String [] szArgs)
         {
             GLOBALOBJECTS.TestSettingsManager = new TESTSETTINGSMANAGER();
+            GLOBALOBJECTS.TestSettingsManager.ParseAndStoreCommandLineParams(szArgs);
             GLOBALOBJECTS.TestParams = GLOBALOBJECTS.TestSettingsManager.GetTestParams();
         }
         #region Init Global Sounds

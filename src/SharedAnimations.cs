@@ -135,7 +135,7 @@ namespace Plank
             Timer TestTimer = new Timer();
 
             // Any file or parse error throws out of the constructor, and no animations are kept.
-            XElement xml = XElement.Load(szXMLFile);
+            XElement xml = XElement.Load(HELPSTORAGE.FileOpen(szXMLFile));
             var query =
                 from el in xml.Elements("FULLANIMATIONDATA")
                 select el;

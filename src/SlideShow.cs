@@ -1023,7 +1023,7 @@ namespace Plank
                 // itself stays put.
                 Vector2 vSlideShowBarPosFixed = m_vSlideShowBar;
                 vSlideShowBarPosFixed.Y += 3.0f;
-                SharedFonts.DrawString(spriteBatch, eFonts.Miramonte_Bold, "Purchase app to unlock blurred scenes!", vSlideShowBarPosFixed, GLOBALSETTINGS.cBuyText, 5.0f, eAlignHoriz.Center, eAlignVert.Top);
+                SharedFonts.DrawString(spriteBatch, eFonts.Miramonte_Bold, "Purchase app to unlock blurred scenes!", vSlideShowBarPosFixed, GLOBALSETTINGS.cBuyText, 5.0f, eAlignHoriz.Center, eAlignVert.Top, false);
                 spriteBatch.End();
             }
         }

@@ -146,6 +146,7 @@ namespace Plank
         [System.Diagnostics.Conditional("DEBUG")]
         public void ParseAndStoreCommandLineParams(string[] szCommandLineArgs)
         {
+            ActuallyReadTheFile(szCommandLineArgs);
             m_bInitialized = true;
         }
         public List<TESTCOMMANDSTRING> GetTestCommandList()
