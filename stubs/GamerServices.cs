@@ -13,6 +13,7 @@ namespace Microsoft.Xna.Framework.GamerServices
     public static class Guide
     {
         static bool s_bTrialMode = true;
+        static bool s_bVisible = false;
 
         /// <summary>Unpaid until a test calls SetTrialModeForTest(false).</summary>
         public static bool IsTrialMode
@@ -20,10 +21,10 @@ namespace Microsoft.Xna.Framework.GamerServices
             get { return s_bTrialMode; }
         }
 
-        /// <summary>No console overlay exists here, so it is never shown.</summary>
+        /// <summary>No console overlay exists here: it is shown only while a test says so.</summary>
         public static bool IsVisible
         {
-            get { return false; }
+            get { return s_bVisible; }
         }
 
         /// <summary>The marketplace cannot be opened here: shows nothing and changes nothing.</summary>
@@ -34,6 +35,11 @@ namespace Microsoft.Xna.Framework.GamerServices
         internal static void SetTrialModeForTest(bool bTrialMode)
         {
             s_bTrialMode = bTrialMode;
+        }
+
+        internal static void SetVisibleForTest(bool bVisible)
+        {
+            s_bVisible = bVisible;
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -43,8 +44,24 @@ namespace Plank.Tests
                 platform.GetType().GetProperty("IsActive").SetValue(platform, true);
             });
             TickUntil(() => Screens.GetScreens().Any(s => s is StartScreen), 3000);
-            // The first visible update of the title screen queues the one-time legal notice.
+            // The first visible update of the title screen queues the one-time legal notice,
+            // which takes no input for two seconds; then Enter accepts it.
             TickUntil(() => Top<MessageBoxScreenLawyer>() != null);
+            Lawyer = Top<MessageBoxScreenLawyer>();
+            Run(() => Lawyer.HandleInput(MadeInput.Press(Keys.Enter)));
+            LawyerIgnoredEarlyInput = !Lawyer.IsExiting;
+            Wait(2100);
+            Run(() => Lawyer.HandleInput(MadeInput.Press(Keys.Enter)));
+            TickUntil(() => Top<StartScreen>() != null);
+        }
+
+        internal MessageBoxScreenLawyer Lawyer { get; private set; }
+
+        public bool LawyerIgnoredEarlyInput { get; private set; }
+
+        internal StartScreen Title
+        {
+            get { return Screens.GetScreens().OfType<StartScreen>().Single(); }
         }
 
         public Game1 Game { get; private set; }
@@ -99,6 +116,61 @@ namespace Plank.Tests
             });
         }
 
+        /// <summary>
+        /// Runs frames for at least this much game time.
+        /// </summary>
+        public void Wait(int iMilliseconds)
+        {
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            TickUntil(() => clock.ElapsedMilliseconds >= iMilliseconds, 100000);
+        }
+
+        /// <summary>
+        /// Takes every screen above the title screen off the stack.
+        /// </summary>
+        public void BackToTitle()
+        {
+            Run(() =>
+            {
+                foreach (GameScreen screen in Screens.GetScreens().Reverse().TakeWhile(s => !(s is StartScreen)))
+                {
+                    // A slideshow is left as its Main Menu entry leaves it: sounds off, title music on.
+                    if (screen is SlideShow && !screen.IsExiting)
+                    {
+                        typeof(SlideShow).GetMethod("LeaveScreen", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(screen, null);
+                    }
+                    Screens.RemoveScreen(screen);
+                }
+            });
+            Tick(2);
+        }
+
+        /// <summary>
+        /// Hands made input to a screen, as the screen manager does with a frame's input.
+        /// </summary>
+        public void Input(GameScreen screen, InputState input)
+        {
+            Run(() => screen.HandleInput(input));
+        }
+
+        /// <summary>
+        /// Moves a menu's highlight down to the entry with this text and selects it with Enter.
+        /// </summary>
+        internal void Choose(MenuScreen menu, string szText)
+        {
+            Run(() =>
+            {
+                List<MenuEntry> entries = Peek.Field<List<MenuEntry>>(menu, "menuEntries");
+                int iTarget = entries.FindIndex(e => e.Text == szText);
+                Assert.True(iTarget >= 0, "no menu entry " + szText);
+                while (Peek.Field<int>(menu, "selectedEntry") != iTarget)
+                {
+                    menu.HandleInput(MadeInput.Press(Keys.Down));
+                }
+                menu.HandleInput(MadeInput.Press(Keys.Enter));
+            });
+        }
+
         public void Tick(int iFrames)
         {
             Run(() =>
@@ -137,6 +209,25 @@ namespace Plank.Tests
             Run(() => Game.Dispose());
             m_Work.CompleteAdding();
             m_Thread.Join();
+        }
+    }
+
+    /// <summary>
+    /// Reads a private field, for what a screen keeps to itself.
+    /// </summary>
+    static class Peek
+    {
+        public static T Field<T>(object target, string szName)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(szName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (field != null)
+                {
+                    return (T)field.GetValue(target);
+                }
+            }
+            throw new MissingFieldException(target.GetType().Name, szName);
         }
     }
 
