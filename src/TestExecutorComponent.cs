@@ -181,7 +181,8 @@ namespace Plank
             // command.
             lock (m_Lock)
             {
-                m_Timer = new Timer();
+                // No command is in progress yet, so the first one starts its own timer.
+                m_Timer = null;
                 m_iCurrentCommand = 0;
                 m_bInitialized = true;
             }
