@@ -44,7 +44,6 @@ namespace Plank
             m_InfoGlyphs = infoGlyphs;
             TransitionOnTime = TimeSpan.Zero;
             TransitionOffTime = TimeSpan.Zero;
-            IsSerializable = true;
         }
 
         #region Properties
@@ -103,7 +102,13 @@ namespace Plank
 
         public GestureType EnabledGestures { get; protected set; }
 
-        public bool IsSerializable { get; protected set; }
+        /// <summary>
+        /// Every screen is written out by ScreenManager.SerializeState.
+        /// </summary>
+        public bool IsSerializable
+        {
+            get { return true; }
+        }
 
         public TiledSpriteBackground TiledSpriteBackground { get; set; }
 
