@@ -254,12 +254,5 @@ namespace Plank.Tests
             input.CurrentKeyboardStates[0] = new KeyboardState(key);
             return input;
         }
-
-        public static InputState Sticks(Vector2 left, Vector2 right)
-        {
-            InputState input = new InputState();
-            input.CurrentGamePadStates[0] = new GamePadState(left, right, 0, 0, new Buttons[0]);
-            return input;
-        }
     }
 }
