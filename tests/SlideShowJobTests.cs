@@ -18,11 +18,16 @@ namespace Plank.Tests
         public SlideShowJobTests(GameHost host)
         {
             m_Host = host;
+            m_SlideShow = StartFromTheTitle();
+        }
+
+        SlideShow StartFromTheTitle()
+        {
             m_Host.BackToTitle();
             m_Host.Choose(m_Host.Title, "Start");
             m_Host.Input(m_Host.Top<MessageBoxScreenYesNo>(), MadeInput.Press(Keys.Enter));
             m_Host.TickUntil(() => m_Host.Top<SlideShow>() != null);
-            m_SlideShow = m_Host.Top<SlideShow>();
+            return m_Host.Top<SlideShow>();
         }
 
         int SceneIndex
@@ -96,11 +101,7 @@ namespace Plank.Tests
             Assert.NotNull(licence);
             Assert.Contains("\"Bench in the Park\"", Peek.Field<string[]>(licence, "m_szColumn1Values"));
 
-            m_Host.BackToTitle();
-            m_Host.Choose(m_Host.Title, "Start");
-            m_Host.Input(m_Host.Top<MessageBoxScreenYesNo>(), MadeInput.Press(Keys.Enter));
-            m_Host.TickUntil(() => m_Host.Top<SlideShow>() != null);
-            m_Host.Input(m_Host.Top<SlideShow>(), MadeInput.Press(Buttons.Back));
+            m_Host.Input(StartFromTheTitle(), MadeInput.Press(Buttons.Back));
             Assert.NotNull(m_Host.Top<HelpScreen>());
         }
 
