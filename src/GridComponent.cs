@@ -42,6 +42,9 @@ namespace Plank
         {
             m_GridParams = new GRIDPARAMS();
             m_GridParams.bLogicalOrScreenCoordinates = bLogicalOrScreenCoordinates;
+            DrawOrder = iDrawOrder;
+            m_PrimitiveBatch = p_PrimitiveBatch;
+            m_SpriteBatch = new SpriteBatch(game.GraphicsDevice);
         }
 
 
@@ -211,7 +214,22 @@ namespace Plank
 
         public override void Draw( GameTime gameTime)
         {
+            if (!m_bDrawGrid)
+                return;
 
+            m_PrimitiveBatch.Begin(PrimitiveType.LineList, m_GridParams.bLogicalOrScreenCoordinates);
+            if (m_GridParams.bLogicalOrScreenCoordinates)
+                DrawLogical();
+            else
+                DrawScreen();
+            m_PrimitiveBatch.End();
+
+            m_SpriteBatch.Begin();
+            if (m_GridParams.bLogicalOrScreenCoordinates)
+                DrawLogicalMarkers();
+            else
+                DrawScreenMarkers();
+            m_SpriteBatch.End();
         }
 
 

@@ -293,6 +293,7 @@ namespace Plank
 
         public void WriteLine(int iLogLevel, string sz)
         {
+            LOGGING.WriteLineC(iLogLevel, sz);
         }
 
     }

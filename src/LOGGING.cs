@@ -58,6 +58,7 @@ namespace Plank
             // Frame 1 is the caller of this method, so className names the class that called it.
             MethodBase m = new StackFrame(1).GetMethod();
             string className = m.DeclaringType.Name;
+            WriteLine(className, iLogLevel, szString);
         }
 
 
@@ -88,6 +89,8 @@ namespace Plank
                     bEnabled = true;
 
             }
+            if (bEnabled)
+                WriteLineInternal(szCat, iLogLevel, szString);
         }
 
 
@@ -135,7 +138,7 @@ namespace Plank
             // _iLogLevel, which is 2.
             if (iLogLevel <= _iLogLevel)
             {
-
+                Console.WriteLine(sz + szString);
             }
 
         }

@@ -588,6 +588,26 @@ namespace Plank
                 }
                 #endregion
 
+                // A ScreenSelect test command selects the visible entry it names, once no screen
+                // (such as a notice queued this frame) stands above this menu.
+                string szMenuItemToSelect;
+                if (ScreenManager.GetScreens().Last() == this
+                    && GLOBALOBJECTS.TestExecutorComponent.ScreenNeedsToMakeSelection(out szMenuItemToSelect))
+                {
+                    int iLowItemOnDisplay;
+                    int iHighItemOnDisplay;
+                    GetLowAndHighMenuItems(out iLowItemOnDisplay, out iHighItemOnDisplay);
+                    for (int iItem = iLowItemOnDisplay; iItem <= iHighItemOnDisplay; iItem++)
+                    {
+                        if (HELPGENERIC.StringsAreIdenticalI(menuEntries[iItem].Text, szMenuItemToSelect))
+                        {
+                            inputSummary.InputActions.Add(new InputAction(InputActionType.Select, iItem, PlayerIndex.One));
+                            GLOBALOBJECTS.TestExecutorComponent.ScreenIsDoneMakingSelection();
+                            break;
+                        }
+                    }
+                }
+
                 TranslateInputProcessGestures(input, inputSummary);
 
                 return inputSummary;

@@ -425,7 +425,7 @@ namespace Plank
             m_Options = new OPTIONS(returnValueOptions);
                         
             UpdateSlideShowWithOptions(bSongChanged);
-            
+            SetMenuEntryText();
         }
 
         void meOptionsSelected(object sender, MenuActionEventArgs<NO_TAG> e)

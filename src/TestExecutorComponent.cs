@@ -287,8 +287,8 @@ namespace Plank
         ///ScreenIsDoneMakingSelection function is called, at which point
         ///he can continue on to the next TestCommand
         ///
-        /// 3) ScreenNeedsToMakeSelection is not really important, it's just sort of an
-        /// extraneous function left over from something else since not used yet
+        /// 3) Menu screens call ScreenNeedsToMakeSelection to learn which entry to
+        /// select
         ///
         /// After a long period of time, it could be that this function won't get called
         /// because the screen may have advanced from when it was initially called. That's
@@ -406,35 +406,43 @@ namespace Plank
         }
 
         /// <summary>
-        /// Each of these logging commands reports done at once and does nothing with its parameter.
+        /// Each of these logging commands reports done at once.
         /// </summary>
         private bool LoggingEnableAll(string szParam)
         {
+            LOGGING.EnableAllCategories();
             return true;
         }
 
         private bool LoggingDisableAll(string szParam)
         {
+            LOGGING.DisableAllCategories();
             return true;
         }
 
         private bool LoggingEnable(string szParam)
         {
+            LOGGING.EnableCategory(szParam);
             return true;
         }
 
         private bool LoggingDisable(string szParam)
         {
+            LOGGING.DisableCategory(szParam);
             return true;
         }
 
         private bool LoggingPrependCategoryEnable(string szParam)
         {
+            int iCategorySpaces;
+            HELPGENERIC.TryParseStringToInt(szParam, out iCategorySpaces);
+            LOGGING.EnableCategoryLogging(iCategorySpaces);
             return true;
         }
 
         private bool LoggingPrependCategoryDisable(string szParam)
         {
+            LOGGING.DisableCategoryLogging();
            return true;
         }
     }//TestExecutorComponent

@@ -145,7 +145,8 @@ namespace Plank.Tests
                 Assert.True(field.GetValue(null) != null, field.Name);
             }
             Assert.All(SharedFonts.m_Fonts, Assert.NotNull);
-            Assert.NotNull(SharedFonts.m_Fonts[(int)eFonts.Miramonte_Bold].MeasureString("©"));
+            // Text with "©" is drawn in the no-kerning font, whose space must have a width.
+            Assert.True(SharedFonts.m_Fonts[(int)eFonts.Miramonte_Bold_NK].MeasureString(" ").X > 0);
             Assert.NotNull(SharedEffects.m_SpriteEffect.Parameters["MatrixTransform"]);
             foreach (string szParameter in new[] { "fBlur", "iNumSamples", "fMult", "MatrixTransform" })
             {
@@ -159,7 +160,7 @@ namespace Plank.Tests
         public void TestCommandsRunOneAfterAnotherAsTheirConditionsAreMet()
         {
             TESTSETTINGSMANAGER manager = new TESTSETTINGSMANAGER();
-            manager.ParseAndStoreCommandLineParams(new[] { "Sleep:200", "loggingenableall:x", "NoSuchCommand:1", "Sleep:0" });
+            manager.ParseAndStoreCommandLineParams(new[] { "Sleep:200", "loggingenableall:x", "NoSuchCommand:1", "ScreenSelect:Credits", "Sleep:0" });
 
             TestExecutorComponent executor = m_Host.Run(() =>
             {
@@ -168,19 +169,33 @@ namespace Plank.Tests
                 created.Initialize();
                 return created;
             });
-            Assert.Equal(2, manager.GetTestCommandList().Count);
+            Assert.Equal(3, manager.GetTestCommandList().Count);
 
-            m_Host.Run(() => executor.Update(new GameTime()));
-            m_Host.Run(() => executor.Update(new GameTime()));
-            Assert.Equal(0, Peek.Field<int>(executor, "m_iCurrentCommand"));
-
-            m_Host.Wait(250);
-            for (int i = 0; i < 4; i++)
+            // Menu screens take the entry to select from the game's executor.
+            TestExecutorComponent gameExecutor = GLOBALOBJECTS.TestExecutorComponent;
+            GLOBALOBJECTS.TestExecutorComponent = executor;
+            try
             {
-                m_Host.Wait(10);
                 m_Host.Run(() => executor.Update(new GameTime()));
+                m_Host.Run(() => executor.Update(new GameTime()));
+                Assert.Equal(0, Peek.Field<int>(executor, "m_iCurrentCommand"));
+                m_Host.Tick(2);
+                Assert.NotNull(m_Host.Top<StartScreen>());
+
+                // Once the sleep is over, the title selects Credits on its next frame.
+                m_Host.Wait(250);
+                for (int i = 0; i < 8 && Peek.Field<int>(executor, "m_iCurrentCommand") < 3; i++)
+                {
+                    m_Host.Wait(10);
+                    m_Host.Run(() => executor.Update(new GameTime()));
+                }
+                Assert.Equal(3, Peek.Field<int>(executor, "m_iCurrentCommand"));
+                Assert.NotNull(m_Host.Top<CreditsScreen>());
             }
-            Assert.Equal(2, Peek.Field<int>(executor, "m_iCurrentCommand"));
+            finally
+            {
+                GLOBALOBJECTS.TestExecutorComponent = gameExecutor;
+            }
         }
     }
 }

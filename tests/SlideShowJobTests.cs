@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
@@ -80,7 +82,24 @@ namespace Plank.Tests
         [Fact]
         public void HoldingStillInTrialEndsAfterItsLimitWithTheBuyMessage()
         {
-            m_Host.Input(m_SlideShow, MadeInput.Press(Buttons.X));
+            // Its focus states are logged, category first once a test command turns that on.
+            TESTSETTINGSMANAGER manager = new TESTSETTINGSMANAGER();
+            manager.ParseAndStoreCommandLineParams(new[] { "loggingenableprependcategory:6" });
+            new TestExecutorComponent(m_Host.Game, manager).ExecuteAndRemoveImmediateTasks();
+            StringWriter console = new StringWriter();
+            TextWriter stdout = Console.Out;
+            Console.SetOut(console);
+            try
+            {
+                m_Host.Input(m_SlideShow, MadeInput.Press(Buttons.X));
+                m_Host.Tick(1);
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+                LOGGING.DisableCategoryLogging();
+            }
+            Assert.Contains("HelpSt: Start() has been called", console.ToString());
             Assert.NotNull(Peek.Field<MoveBase>(m_SlideShow, "m_TrialFocusTimer"));
 
             m_Host.Wait(3100);
@@ -151,6 +170,7 @@ namespace Plank.Tests
             Assert.False(kept.bAudio);
             Assert.True(Peek.Field<SlideShowState>(m_SlideShow, "m_SlideShowState").AutoAdvance);
             Assert.False(Scene.BackgroundSoundsEnabled);
+            Assert.Equal("Pause Slideshow", Peek.Field<MenuEntry>(m_SlideShow, "meSlideshowPlayPause").Text);
         }
     }
 }

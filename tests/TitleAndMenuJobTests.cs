@@ -2,6 +2,7 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -41,9 +42,25 @@ namespace Plank.Tests
         [Fact]
         public void ShouldersToggleTheGridAndAddADebugMessage()
         {
-            bool bGrid = GLOBALOBJECTS.GridComponent[0].bDrawGrid;
+            GridComponent grid = GLOBALOBJECTS.GridComponent[0];
+            // What the logical grid puts on the screen in a frame: lines, and a label on each.
+            System.Func<GraphicsMetrics> drawn = () => m_Host.Run(() =>
+            {
+                GraphicsMetrics before = m_Host.Game.GraphicsDevice.Metrics;
+                grid.Draw(new GameTime());
+                return m_Host.Game.GraphicsDevice.Metrics - before;
+            });
+            bool bGrid = grid.bDrawGrid;
             m_Host.Input(m_Host.Title, MadeInput.Press(Buttons.LeftShoulder));
-            Assert.NotEqual(bGrid, GLOBALOBJECTS.GridComponent[0].bDrawGrid);
+            Assert.NotEqual(bGrid, grid.bDrawGrid);
+            GraphicsMetrics toggled = drawn();
+            m_Host.Input(m_Host.Title, MadeInput.Press(Buttons.LeftShoulder));
+            GraphicsMetrics shown = bGrid ? drawn() : toggled;
+            GraphicsMetrics hidden = bGrid ? toggled : drawn();
+            // Shown: the lines come on top of the labels' two triangles each. Hidden: nothing.
+            Assert.True(shown.SpriteCount > 0);
+            Assert.True(shown.PrimitiveCount > 2 * shown.SpriteCount);
+            Assert.Equal(0, hidden.DrawCount);
 
             m_Host.Input(m_Host.Title, MadeInput.Press(Buttons.RightShoulder));
             Assert.Contains("Test message", Peek.Field<string[]>(GLOBALOBJECTS.DebugMessageComponent, "m_szDebugMessages"));
