@@ -591,8 +591,8 @@ namespace Plank
                 // A ScreenSelect test command selects the visible entry it names, once no screen
                 // (such as a notice queued this frame) stands above this menu.
                 string szMenuItemToSelect;
-                if (ScreenManager.GetScreens().Last() == this
-                    && GLOBALOBJECTS.TestExecutorComponent.ScreenNeedsToMakeSelection(out szMenuItemToSelect))
+                if (GLOBALOBJECTS.TestExecutorComponent.ScreenNeedsToMakeSelection(out szMenuItemToSelect)
+                    && ScreenManager.GetScreens().Last() == this)
                 {
                     int iLowItemOnDisplay;
                     int iHighItemOnDisplay;
