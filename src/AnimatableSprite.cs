@@ -52,13 +52,13 @@ namespace Plank
         /// </summary>
         public AnimatableSprite(Texture2D p_spriteSheet, Point p_ptSpriteSize, int p_iNumSprites, int p_iFramesPerSecond)
         {
-            // This overload never sets m_iSpritesPerRow or m_iNumRows, so both stay 0 and
-            // GetCurrentRectangle would divide by zero when drawing.
             m_bIsSingleSprite = true;
             m_ptSpriteSize = p_ptSpriteSize;
             m_iNumSprites = p_iNumSprites;
             m_CurrentAnimation = new Animation(p_spriteSheet, p_iNumSprites, p_iFramesPerSecond, "Default");
             m_Status = SpriteAnimationStatus.NotStarted;
+            m_iSpritesPerRow = p_spriteSheet.Width / p_ptSpriteSize.X;
+            m_iNumRows = p_spriteSheet.Height / p_ptSpriteSize.Y;
         }
         /// <summary>
         /// multi sprite version - uses animations - only need sprite size here
@@ -86,6 +86,9 @@ namespace Plank
         {
             Animation ani = new Animation(p_spriteSheet, p_iNumSprites, p_iFramesPerSecond, p_szName);
             m_Animations.Add(ani);
+            // All animations share the one sheet, so its layout is the same for each.
+            m_iSpritesPerRow = p_spriteSheet.Width / m_ptSpriteSize.X;
+            m_iNumRows = p_spriteSheet.Height / m_ptSpriteSize.Y;
             if (m_CurrentAnimation == null)
             {
                 // Only the first added animation becomes current automatically; later ones are
@@ -156,10 +159,9 @@ namespace Plank
                         if (!m_bLooping)
                         {
                             // yep we've gone past, just stop the animation at the end and finish
-                            m_tsCurrentAnimationTime = m_CurrentAnimation.Duration;
-                            // A non-looping animation is clamped to exactly Duration, which maps
-                            // to the frame just past the last one, e.g. 1s at 60 fps gives jump
-                            // 60.
+                            // One tick before Duration, since Duration itself maps to the frame
+                            // just past the last one, e.g. 1s at 60 fps gives jump 60.
+                            m_tsCurrentAnimationTime = m_CurrentAnimation.Duration - new TimeSpan(1);
                             m_Status = SpriteAnimationStatus.Ended;
                             break;
                         }

@@ -96,7 +96,7 @@ namespace Plank
                         if (buttonIgnoreList != null)
                         {
                             if (buttonIgnoreList.Contains(button))
-                                break;
+                                continue;
                         }
                         return true;
                     }
@@ -112,7 +112,7 @@ namespace Plank
                         if (keyIgnoreList != null)
                         {
                             if (keyIgnoreList.Contains(key))
-                                break;
+                                continue;
                         }
                         return true;
                     }

@@ -80,9 +80,8 @@ namespace Plank
         public static T GetEnum<T>(XElement root, string szElementName, bool bAssertFound, T Alternate)
         {
             string szReturn = (string)root.Element(szElementName);
-            // Only an empty string selects the alternate. A missing element gives null and goes on
-            // to EnumFromString.
-            if (szReturn == "")
+            // A missing element (null) or an empty one selects the alternate.
+            if (string.IsNullOrEmpty(szReturn))
             {
                 return Alternate;
             }

@@ -153,7 +153,7 @@ namespace Plank
                 if (IsButtonDown(i, Buttons.DPadLeft))
                 {
                     TimeSpan dt = DateTime.Now - dtLastDPadLeftHeld[i];
-                    if (dt.Milliseconds > _fDelayLR)
+                    if (dt.TotalMilliseconds > _fDelayLR)
                     {
                         bDPadLeftHeld[i] = true;
                     }
@@ -167,7 +167,7 @@ namespace Plank
                 if (IsButtonDown(i, Buttons.DPadRight))
                 {
                     TimeSpan dt = DateTime.Now - dtLastDPadRightHeld[i];
-                    if (dt.Milliseconds > _fDelayLR)
+                    if (dt.TotalMilliseconds > _fDelayLR)
                     {
                         bDPadRightHeld[i] = true;
                     }
@@ -181,7 +181,7 @@ namespace Plank
                 if (IsButtonDown(i, Buttons.LeftThumbstickLeft))
                 {
                     TimeSpan dt = DateTime.Now - dtLastLStickLeftHeld[i];
-                    if (dt.Milliseconds > _fDelayLR)
+                    if (dt.TotalMilliseconds > _fDelayLR)
                     {
                         bLStickLeftHeld[i] = true;
                     }
@@ -195,7 +195,7 @@ namespace Plank
                 if (IsButtonDown(i, Buttons.LeftThumbstickRight))
                 {
                     TimeSpan dt = DateTime.Now - dtLastLStickRightHeld[i];
-                    if (dt.Milliseconds > _fDelayLR)
+                    if (dt.TotalMilliseconds > _fDelayLR)
                     {
                         bLStickRightHeld[i] = true;
                     }

@@ -155,14 +155,13 @@ namespace Plank
                 from el in licenses.Elements("Row")
                 select el;
 
-            // Keyed by asset name. A duplicate szAsset in the file makes Dictionary.Add throw and
-            // stops the loading thread.
+            // Keyed by asset name; a later row for the same asset replaces the earlier one.
             m_licenseDescriptors = new Dictionary<string, LicenseDescriptor>(licensesXML.Count());
             int i = 0;
             foreach (XElement current in licensesXML)
             {
                 LicenseDescriptor candidate = new LicenseDescriptor(current);
-                m_licenseDescriptors.Add(candidate.szAsset, candidate);
+                m_licenseDescriptors[candidate.szAsset] = candidate;
                 // Count() enumerates the query again on each pass. The index passed is the one
                 // before this item, so the last report is count-1 of count.
                 loadProgressCurrentItem.CurrentItemCompleted(i++, licensesXML.Count());
@@ -237,20 +236,19 @@ namespace Plank
         private void LoadSceneTextures(ContentManager Content, ILoadProgressCurrentItem loadProgressCurrentItem)
         {
             Timer timer = new Timer();
-            // Keyed by asset name. Two scenes that share a background or foreground make Add
-            // throw, because each scene adds its own entry.
+            // Keyed by asset name. Scenes that share a background or foreground share its entry.
             GLOBALOBJECTS.TextureDictionary = new Dictionary<string, Texture2D>(m_SceneDescriptors.Length);
             int i = 0;
             foreach (SceneDescriptor currentScene in m_SceneDescriptors)
             {
                 Texture2D scratchTexture = Content.Load<Texture2D>("Backgrounds\\" + currentScene.szBG);
-                GLOBALOBJECTS.TextureDictionary.Add(currentScene.szBG, scratchTexture);
+                GLOBALOBJECTS.TextureDictionary[currentScene.szBG] = scratchTexture;
 
                 // A foreground is optional, and a null szFG means the scene has none.
                 if (currentScene.szFG != null)
                 {
                     scratchTexture = Content.Load<Texture2D>("Backgrounds\\" + currentScene.szFG);
-                    GLOBALOBJECTS.TextureDictionary.Add(currentScene.szFG, scratchTexture);
+                    GLOBALOBJECTS.TextureDictionary[currentScene.szFG] = scratchTexture;
                 }
                 loadProgressCurrentItem.CurrentItemCompleted(i++, m_SceneDescriptors.Length);
             }

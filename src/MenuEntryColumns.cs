@@ -67,6 +67,13 @@ namespace Plank
         public override void Draw(ScreenManager screenManager, Vector2 position, Color p_color,
             float fTotalAlpha, eAlignHoriz p_just, bool isSelected, bool bEnlargeSelected)
         {
+            // Without a column for each tab field, the entry draws as a plain one.
+            if (text.Split(new char[] { '\t' }).Length > m_Columns.Count)
+            {
+                base.Draw(screenManager, position, p_color, fTotalAlpha, p_just, isSelected, bEnlargeSelected);
+                return;
+            }
+
             SpriteBatch spriteBatch = screenManager.SpriteBatch;
 
             Color color;
@@ -79,8 +86,7 @@ namespace Plank
                 out color, out fScale, out alignment);
 
             SpriteFont font = SharedFonts.GetSpritefontFromEnum(m_FontMenuEntryText);
-            // Every tab starts a new column, so the text must hold no more fields than columns
-            // were added or indexing the list throws.
+            // Every tab starts a new column; the check above leaves a column for each field.
             String[] rgColumns = text.Split(new char[] { '\t' });
 
             for (int i = 0; i < rgColumns.Length; i++)

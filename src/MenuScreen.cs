@@ -819,12 +819,12 @@ namespace Plank
 
                         // No move sound when the first entry is a "Dummy" or empty placeholder, or
                         // when there is at most one entry.
-                        if (HELPGENERIC.StringsAreIdenticalI(menuEntries[0].Text, "Dummy"))
+                        if (menuEntries.Count > 0 && HELPGENERIC.StringsAreIdenticalI(menuEntries[0].Text, "Dummy"))
                         {
                             bPlaySFX = false;
                         }
 
-                        if (HELPGENERIC.StringsAreIdenticalI(menuEntries[0].Text, ""))
+                        if (menuEntries.Count > 0 && HELPGENERIC.StringsAreIdenticalI(menuEntries[0].Text, ""))
                         {
                             bPlaySFX = false;
                         }
@@ -1175,8 +1175,7 @@ namespace Plank
 
                     tex = SharedGraphics.m_TriangleUp;
 
-                    vPos += m_transitionFunction(this.ScreenState, MenuGraphicType.Arrows, this.TransitionPosition, 0, 0);
-                    HELPSPRITE.DrawSpriteW(spriteBatch, tex, fSize, vPos, 0.0f, SpriteEffects.None, ColorWithMenuAlpha(Color.White));
+                    HELPSPRITE.DrawSpriteW(spriteBatch, tex, fSize, vPos + m_transitionFunction(this.ScreenState, MenuGraphicType.Arrows, this.TransitionPosition, 0, 0), 0.0f, SpriteEffects.None, ColorWithMenuAlpha(Color.White));
                 }
 
                 if (iHighItemOnDisplay < (this.menuEntries.Count - 1))
@@ -1186,7 +1185,7 @@ namespace Plank
                     vPos.Y = GetYPositionForMenuItemSlot(this.iScrollWindow - 1) + GetHeightOfSlotLogical() + fSizeAfterCompensatingForAspectRatio / 2.0f;
                     tex = SharedGraphics.m_TriangleDown;
 
-                    HELPSPRITE.DrawSpriteW(spriteBatch, tex, fSize, vPos, 0.0f, SpriteEffects.None, ColorWithMenuAlpha(Color.White));
+                    HELPSPRITE.DrawSpriteW(spriteBatch, tex, fSize, vPos + m_transitionFunction(this.ScreenState, MenuGraphicType.Arrows, this.TransitionPosition, 0, 0), 0.0f, SpriteEffects.None, ColorWithMenuAlpha(Color.White));
                 }
             }
         }

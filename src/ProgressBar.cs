@@ -221,8 +221,8 @@ namespace Plank
 			}
 			else
 			{
-				// In this order a null dynamic texture is not guarded, unlike the branch above.
-				HELPSPRITE.DrawSprite(spriteBatch, m_texDynamic, m_rect, m_frDest.UpperLeft, m_frDest.Size, 0, SpriteEffects.None, color);
+				if (m_texDynamic != null)
+					HELPSPRITE.DrawSprite(spriteBatch, m_texDynamic, m_rect, m_frDest.UpperLeft, m_frDest.Size, 0, SpriteEffects.None, color);
 				HELPSPRITE.DrawSprite(spriteBatch, m_texStatic, m_BGFloatRect, 0, SpriteEffects.None, color);
 			}
 			if (m_texIndicator != null)
