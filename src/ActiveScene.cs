@@ -66,9 +66,7 @@ namespace Plank
             string sz = avatarFrame.BodyType == AvatarBodyType.Male ? "Male" : "Female";
             m_szGruntSoundGroup = sz + "Grunt";
             m_szGroanSoundGroup = sz + "Groan";
-            // This line appends to a field that is still null, so the value does not carry the
-            // body type the way the grunt and groan groups do.
-            m_szReliefSoundGroup += "Relief";
+            m_szReliefSoundGroup = sz + "Relief";
 
             // The focus states run in order: Normal, then StartingFocus for 500 ms, then Groaning
             // for 5000 ms. Exit leads through Recovering for 200 ms.

@@ -73,6 +73,8 @@ namespace Plank
                     else
                     {
                         m_State = AnimationTrackState.Queued;
+                        // The queued switch starts its crossfade once this much time is left.
+                        m_fCrossfadeDurationCurrent = m_fCrossfadeDurationDefault;
                         // Queuing the same animation (names compared without case) uses zero
                         // fade-in. The restart then takes over exactly as the current one ends.
                         if (HELPGENERIC.StringsAreIdenticalI(cad.Name, m_Current.Name))
@@ -169,9 +171,11 @@ namespace Plank
 
         private float GetCrossFadeValue()
         {
-            // The duration can be 0 when the current animation has no time left. The division then
-            // gives infinity or NaN; infinity is capped to 1, but NaN passes through Math.Min
-            // unchanged.
+            // The duration can be 0 when the current animation has no time left; the pending one
+            // then takes over at once.
+            if (m_fCrossfadeDurationCurrent <= 0.0f)
+                return 1f;
+
             float fCrossFadeValue = (float)(m_CrossfadeElapsed.TotalMilliseconds / m_fCrossfadeDurationCurrent);
 
             fCrossFadeValue = Math.Min(fCrossFadeValue, 1f);

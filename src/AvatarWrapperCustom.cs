@@ -28,6 +28,8 @@ namespace Plank
 
 
         private AvatarAnimation PresetAnimation;
+        // The stand preset that idle returns to; PresetAnimation may hold another preset.
+        private AvatarAnimation m_IdlePresetAnimation;
 
         //AvatarWapperCustom Animation Code Start
 
@@ -340,14 +342,15 @@ namespace Plank
 
             // The idle preset is created only once and afterwards just rewound, so later returns
             // to idle replay the same stand animation.
-            if (PresetAnimation == null)
+            if (m_IdlePresetAnimation == null)
             {
                 Timer tt = new Timer();
                 tt.Start();
                 AvatarAnimationPreset avatarAnimationPreset = GetRandomStandAnimation();
 
-                PresetAnimation = new AvatarAnimation(avatarAnimationPreset);
+                m_IdlePresetAnimation = new AvatarAnimation(avatarAnimationPreset);
             }
+            PresetAnimation = m_IdlePresetAnimation;
             PresetAnimation.CurrentPosition = TimeSpan.Zero;
         }
 
@@ -401,9 +404,8 @@ namespace Plank
 
         public void JumpToRandomAnimationTime()
         {
-            // In Preset mode CurrentCustomAnimation may still be null if no custom animation has
-            // started yet.
-            if (currentSource != AnimationSource.CustomStack)
+            // Only a custom animation has a player to jump; in Preset mode it may still be null.
+            if (currentSource == AnimationSource.Custom)
             {
                 CurrentCustomAnimation.JumpToRandomAnimationTime();
             }

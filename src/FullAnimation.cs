@@ -42,13 +42,12 @@ namespace Plank
 
         // State variables for the background thread that we use to
         // make content calls.
-        public bool bIsLoaded;
+        public volatile bool bIsLoaded;
         Thread m_Thread;
 
         /// <summary>
         /// These slots are shared across all instances and mark which of the three hardware threads
-        /// in m_HWThreadsToUse a loader currently holds. The checks are plain reads and writes with
-        /// no lock.
+        /// in m_HWThreadsToUse a loader currently holds. Claims and releases lock the array.
         /// </summary>
         static bool[] m_bCPUsInUse = new bool[3];
         static int[] m_HWThreadsToUse = new int[3] { 1, 3, 5 };
@@ -94,13 +93,16 @@ namespace Plank
             // Find a CPU not in use.
             while (m_MyCPUIndex == -1)
             {
-                for (int i = 0; i < m_bCPUsInUse.Length; i++)
+                lock (m_bCPUsInUse)
                 {
-                    if (m_bCPUsInUse[i] == false)
+                    for (int i = 0; i < m_bCPUsInUse.Length; i++)
                     {
-                        m_bCPUsInUse[i] = true;
-                        m_MyCPUIndex = i;
-                        break;
+                        if (m_bCPUsInUse[i] == false)
+                        {
+                            m_bCPUsInUse[i] = true;
+                            m_MyCPUIndex = i;
+                            break;
+                        }
                     }
                 }
 
@@ -117,7 +119,10 @@ namespace Plank
             // The slot is released only after loading and processing both finish, and bIsLoaded is
             // set last. Readers should therefore see the processed data only once the flag is
             // true.
-            m_bCPUsInUse[m_MyCPUIndex] = false;
+            lock (m_bCPUsInUse)
+            {
+                m_bCPUsInUse[m_MyCPUIndex] = false;
+            }
             
             bIsLoaded = true;
         }

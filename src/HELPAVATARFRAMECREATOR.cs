@@ -16,11 +16,11 @@ namespace Plank
     /// </summary>
     public class RunningThread
     {
-        bool m_bExitFlag;
+        volatile bool m_bExitFlag;
         int m_iHWThread;
         Thread m_Thread;
-        bool m_bHasExitted;
-        ThreadStatus m_ThreadStatus;
+        volatile bool m_bHasExitted;
+        volatile ThreadStatus m_ThreadStatus;
         AVATARTOADD m_AvatarToAdd;
         AvatarFrame m_Character3D;
         public RunningThread(int iThread)

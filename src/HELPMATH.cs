@@ -242,8 +242,8 @@ namespace Plank
             //Just incase it's negative. Not sure if necessary, but can't hurt.
             Math.Abs(fLength);
 
-            //Find the angle component.
-            cosine = v.Y / fLength;
+            //Find the angle component; two identical points have no direction, so give angle 0.
+            cosine = (fLength < 1e-06f) ? 1.0f : v.Y / fLength;
 
             //Make sure it's actually a possible cosine component.
             if (cosine < -1.0f)
