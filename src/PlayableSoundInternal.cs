@@ -80,8 +80,8 @@ namespace Plank
         public void StopAndDelete()
         {
             StopInternal();
-            // Deletion waits for Update, which only lets the sound go once the instance reports
-            // Stopped after having started.
+            // Deletion waits for Update, which lets the sound go once its instance, if any, reports
+            // Stopped.
             m_StateExistence = PlayableSoundExistence.MarkedForDeletionByUser;
         }
 
@@ -273,9 +273,11 @@ namespace Plank
 
         public void Update()
         {
-            // Only runs after Play. m_bHasStarted guarantees that m_SEInstance is non-null here,
-            // because ReleaseResources clears both together.
-            if (m_bHasStarted && (m_SEInstance.State == SoundState.Stopped))
+            // Runs after Play, when m_bHasStarted guarantees that m_SEInstance is non-null, because
+            // ReleaseResources clears both together; or once marked for deletion, with or without
+            // an instance.
+            if ((m_bHasStarted || m_StateExistence == PlayableSoundExistence.MarkedForDeletionByUser)
+                && (m_SEInstance == null || m_SEInstance.State == SoundState.Stopped))
             {
                 // Disposes the finished instance. A looping or reusable sound gets a new one on
                 // its next Play.

@@ -59,8 +59,8 @@ namespace Plank
             // selectedEntry indexes m_MenuOrder, which holds exactly one value per menu entry
             // created in the constructor.
             m_Options.BGM = m_MenuOrder[selectedEntry];
-            // bAudio ends up true only when the music is off.
-            m_Options.bAudio = m_Options.BGM == BackgroundMusic.off;
+            // bAudio ends up false only when the music is off.
+            m_Options.bAudio = m_Options.BGM != BackgroundMusic.off;
 
             // Choosing any entry, including off, resets the slide timing to the default with music
             // and turns auto advance on.

@@ -178,6 +178,8 @@ namespace Plank
                 {
                     soundIter.MusicIsMuted = true;
                 }
+                // Forgets the control state, so the first update once unmuted applies it again.
+                m_bGameHasControl = !bGameHasControl;
             }
             else
             if (bGameHasControl != m_bGameHasControl)

@@ -62,6 +62,8 @@ namespace Plank
         /// </summary>
         public void Start(bool bLooping, bool bStartWithDelay)
         {
+            // A sound still playing from an earlier Start is let go first.
+            Stop();
             // do we play this immediately with a delay ?
             m_bLooping = bLooping;
             // With a delay, the first sound waits a random gap just like the gaps between later
