@@ -46,6 +46,7 @@ namespace Plank
             if (!m_bCurrentlyInCommand)
             {
                 m_Timer = new Timer();
+                HELPGENERIC.TryParseStringToInt(m_TestCommandArray[m_iCurrentCommand].szParam[0], out m_DurationToSleep);
 
                 m_bCurrentlyInCommand = true;
             }
@@ -88,11 +89,14 @@ namespace Plank
         public void DoWork()
         {
             // Runs the first handler whose name matches the current command ignoring case; an
-            // unknown command runs nothing and never advances.
+            // unknown command runs nothing and never advances. Past the last command it does
+            // nothing.
+            if (m_iCurrentCommand >= m_TestCommandArray.Count)
+            {
+                return;
+            }
             for (int i = 0; i < m_TestFunctionPairList.Count; i++)
             {
-                // Indexes the command list with no bounds check, so calling again after the last
-                // command throws.
                 if (HELPGENERIC.StringsAreIdenticalI(
                     m_TestFunctionPairList[i].m_szCommandString,
                     m_TestCommandArray[m_iCurrentCommand].szCommand))

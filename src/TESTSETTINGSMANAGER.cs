@@ -65,7 +65,7 @@ namespace Plank
             string szNetworkSessionType = "systemlink";
             if (ParseArgumentForSetting(szArg, g_szNetworkSessionTypeParam, ref szNetworkSessionType))
             {
-                switch (szNetworkSessionType.ToLower())
+                switch ((szNetworkSessionType ?? "").ToLower())
                 {
                     case "local":
                         m_CommandLineParams.m_NetworkSessionType = NetworkSessionType.Local;
@@ -192,8 +192,10 @@ namespace Plank
             string szValue = "";
             if (ParseArgumentForSetting(p_szArg, p_szParameter, ref szValue))
             {
-                if (HELPGENERIC.TryParseStringToInt(szValue, out p_iValue))
+                int iValue;
+                if (HELPGENERIC.TryParseStringToInt(szValue, out iValue))
                 {
+                    p_iValue = iValue;
                     return true;
                 }
             }
@@ -204,8 +206,10 @@ namespace Plank
             string szValue = "";
             if (ParseArgumentForSetting(p_szArg, p_szParameter, ref szValue))
             {
-                if (HELPGENERIC.TryParseStringToDouble(szValue, out p_fValue))
+                double fValue;
+                if (HELPGENERIC.TryParseStringToDouble(szValue, out fValue))
                 {
+                    p_fValue = fValue;
                     return true;
                 }
             }
