@@ -60,6 +60,50 @@ namespace Plank.Tests
         }
 
         [Fact]
+        public void AQueuedAnimationCrossfadesBeforeTheCurrentOneEndsAndHandsOverWithoutNaN()
+        {
+            CustomAvatarAnimationData first = new CustomAvatarAnimationData("First", TimeSpan.FromSeconds(1.5), ThreeFrames(), null);
+            CustomAvatarAnimationData second = new CustomAvatarAnimationData("Second", TimeSpan.FromSeconds(1.5), ThreeFrames(), null);
+
+            // The next animation fades in over the default crossfade's time at the end.
+            AnimationTrack track = new AnimationTrack(500);
+            track.StartAnimation(first, null, 0, 0, false, false);
+            track.StartAnimation(second, null, 0, 0, false, true);
+            track.Update(TimeSpan.FromMilliseconds(1100));
+            Assert.Equal(AnimationTrackState.CrossFading, Peek.Field<AnimationTrackState>(track, "m_State"));
+
+            // A step past the end leaves no time to fade: the next one takes over at once.
+            AnimationTrack late = new AnimationTrack(500);
+            late.StartAnimation(first, null, 0, 0, false, false);
+            late.StartAnimation(second, null, 0, 0, false, true);
+            late.Update(TimeSpan.FromSeconds(2));
+            FullBoneList bones;
+            float fFade;
+            late.GetBoneTransformsAndFadeValue(out bones, out fFade);
+            Assert.Equal(0f, bones.MatrixList[0].Translation.Y);
+        }
+
+        [Fact]
+        public void AnAvatarGoesBackToItsIdleStandAndOnlyACustomAnimationJumps()
+        {
+            AvatarFrame avatar = new AvatarFrame(AvatarDescription.CreateRandom());
+            avatar.JumpToRandomAnimationTime();
+            AvatarAnimation idle = Peek.Field<AvatarAnimation>(avatar, "PresetAnimation");
+
+            avatar.StartPresetAnimation(AvatarAnimationPreset.Stand3, false);
+            Assert.NotSame(idle, Peek.Field<AvatarAnimation>(avatar, "PresetAnimation"));
+            avatar.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(5)));
+            Assert.Same(idle, Peek.Field<AvatarAnimation>(avatar, "PresetAnimation"));
+        }
+
+        [Fact]
+        public void TheAngleAboveAPointIsZeroForThePointItself()
+        {
+            Assert.Equal(MathHelper.PiOver2, HELPMATH.ThetaBetweenTwoPoints(Vector3.Zero, Vector3.UnitX), 5);
+            Assert.Equal(0f, HELPMATH.ThetaBetweenTwoPoints(Vector3.One, Vector3.One));
+        }
+
+        [Fact]
         public void LoadProgressCountsFinishedItemsWholeAndTheCurrentOneInPart()
         {
             LoadProgressManager progress = new LoadProgressManager(3f, 3f, 55f, 1f, 1f, 1f, 36f);
@@ -98,6 +142,9 @@ namespace Plank.Tests
             Assert.Empty(bare.AudioDescriptors);
             Assert.True(float.IsNaN(bare.fFOV));
             Assert.Equal(Vector3.Zero, bare.vAvatarPosition);
+
+            // A credit line without JUST takes the reader's alternate.
+            Assert.Equal(eAlignHoriz.Left, HELPXML.GetEnum(XElement.Parse("<CL/>"), "JUST", true, eAlignHoriz.Left));
 
             Assert.Throws<FormatException>(() => new AudioDescriptor(XElement.Parse("<AUDIO><NAME>x</NAME><AUDIOMINDELAY>soon</AUDIOMINDELAY></AUDIO>")));
             Assert.Throws<ArgumentNullException>(() => new SceneDescriptor(XElement.Parse("<SCENE><ANGLE><X>1</X></ANGLE></SCENE>")));
@@ -193,6 +240,25 @@ namespace Plank.Tests
             Assert.Equal("Sleep", commands[0].szCommand);
             Assert.Equal("500", commands[0].szParam[0]);
             Assert.Equal("Start", commands[1].szParam[0]);
+        }
+
+        [Fact]
+        public void ASleepCommandWaitsItsDurationAndNothingRunsPastTheLastCommand()
+        {
+            TESTSETTINGSMANAGER manager = new TESTSETTINGSMANAGER();
+            manager.ParseAndStoreCommandLineParams(new[] { "Sleep:300" });
+            TESTEXECUTOR executor = new TESTEXECUTOR(manager);
+            executor.Start();
+
+            executor.DoWork();
+            System.Threading.Thread.Sleep(100);
+            executor.DoWork();
+            Assert.Equal(0, Peek.Field<int>(executor, "m_iCurrentCommand"));
+
+            System.Threading.Thread.Sleep(250);
+            executor.DoWork();
+            Assert.Equal(1, Peek.Field<int>(executor, "m_iCurrentCommand"));
+            executor.DoWork();
         }
 
         [Fact]

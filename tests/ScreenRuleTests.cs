@@ -44,6 +44,17 @@ namespace Plank.Tests
             }
         }
 
+        /// <summary>
+        /// A menu that has no entries.
+        /// </summary>
+        class EmptyMenu : MenuScreen
+        {
+            public EmptyMenu()
+                : base("", 0, 0, eAlignHoriz.Left, MenuVerticalAlignment.Top, null)
+            {
+            }
+        }
+
         [Fact]
         public void ScreensTransitionOnAndOffOverTheirTimes()
         {
@@ -106,6 +117,70 @@ namespace Plank.Tests
             Assert.Equal(iCount - 1, selected());
             m_Host.Input(m_Host.Title, MadeInput.Press(Keys.PageUp));
             Assert.Equal(0, selected());
+
+            // A menu with no entries takes the moves and still draws.
+            EmptyMenu empty = new EmptyMenu();
+            m_Host.Run(() => m_Host.Screens.AddScreen(empty, null));
+            m_Host.Input(empty, MadeInput.Press(Keys.Up));
+            m_Host.Input(empty, MadeInput.Press(Keys.Down));
+            m_Host.Tick(2);
+        }
+
+        [Fact]
+        public void ADirectionHeldLongerThanTheDelayRepeatsEvenPastASecond()
+        {
+            InputState input = MadeInput.Press(Buttons.DPadLeft);
+            input.SetDelay(1000);
+            // Held since two and a half seconds ago.
+            Peek.Field<DateTime[]>(input, "dtLastDPadLeftHeld")[0] = DateTime.Now.AddSeconds(-2.5);
+            input.UpdateProcessHolds();
+            Assert.True(input.bDPadLeftHeld[0]);
+        }
+
+        [Fact]
+        public void SpritesFindTheirCellInTheSheetAndAnEndedOneStaysOnItsLastFrame()
+        {
+            MethodInfo cell = typeof(AnimatableSprite).GetMethod("GetCurrentRectangle", BindingFlags.NonPublic | BindingFlags.Instance);
+            m_Host.Run(() =>
+            {
+                // Four 16-pixel cells in a row, at ten frames a second.
+                using (Texture2D sheet = new Texture2D(m_Host.Game.GraphicsDevice, 64, 16))
+                {
+                    AnimatableSprite single = new AnimatableSprite(sheet, new Point(16, 16), 4, 10);
+                    single.Play(false);
+                    single.Update(new GameTime());
+                    single.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1)));
+                    Assert.Equal(SpriteAnimationStatus.Ended, single.Status);
+                    Assert.Equal(new Rectangle(48, 0, 16, 16), (Rectangle)cell.Invoke(single, null));
+
+                    AnimatableSprite multi = new AnimatableSprite(new Point(16, 16));
+                    multi.Add(sheet, 4, "Walk", 10);
+                    multi.Play(true);
+                    multi.Update(new GameTime());
+                    multi.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(250)));
+                    Assert.Equal(new Rectangle(32, 0, 16, 16), (Rectangle)cell.Invoke(multi, null));
+                }
+            });
+        }
+
+        [Fact]
+        public void AProgressBarWithoutAFillDrawsInEitherOrder()
+        {
+            m_Host.Run(() =>
+            {
+                ProgressBar bar = new ProgressBar(SharedGraphics.m_ProgressBarBG, null, SharedGraphics.m_ProgressKnob);
+                bar.SetBGPosAndHeight(Vector2.Zero, 5);
+                bar.SetIndicatorHeight(5);
+                bar.CurrentProgress = 50;
+                SpriteBatch batch = m_Host.Screens.SpriteBatch;
+                foreach (ProgressBarDrawOrder order in new[] { ProgressBarDrawOrder.StaticOnBottom, ProgressBarDrawOrder.StaticOnTop })
+                {
+                    bar.DrawOrder = order;
+                    batch.Begin();
+                    bar.Draw(batch, Color.White);
+                    batch.End();
+                }
+            });
         }
 
         [Fact]
@@ -125,15 +200,20 @@ namespace Plank.Tests
                 sounds.AlwaysMuteMusic = true;
                 Assert.Equal(0f, Peek.Field<SoundEffectInstance>(music, "m_SEInstance").Volume);
                 sounds.AlwaysMuteMusic = false;
+                Assert.Equal(0.25f, Peek.Field<SoundEffectInstance>(music, "m_SEInstance").Volume, 3);
                 sounds.VolumeGlobal = 1f;
 
                 music.Stop();
                 Assert.Equal(SoundState.Stopped, music.State);
 
+                // Deleted too: a sound that never played, even once pausing made its instance.
+                IPlayableSound unplayed = sounds.GetPlayableSound("ItalianSong");
+                unplayed.PauseLocal = true;
                 int iSounds = sounds.TotalSounds;
                 music.StopAndDelete();
+                unplayed.StopAndDelete();
                 sounds.Update(new GameTime());
-                Assert.Equal(iSounds - 1, sounds.TotalSounds);
+                Assert.Equal(iSounds - 2, sounds.TotalSounds);
             });
         }
 

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Reflection;
+using System.Xml.Linq;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -26,6 +29,25 @@ namespace Plank.Tests
             Assert.Equal(3 * GLOBALSETTINGS.iAssumedBones, plank.m_CustomAvatarAnimationDataProcessed.Keyframes.Count);
             Assert.Equal(10, GLOBALOBJECTS.TextureDictionary.Count);
             Assert.Equal(2, GLOBALOBJECTS.m_SoundLicenseDescriptors.Length);
+        }
+
+        [Fact]
+        public void ScenesThatShareABackgroundShareItsTexture()
+        {
+            Dictionary<string, Texture2D> loaded = GLOBALOBJECTS.TextureDictionary;
+            LoadingScreen loading = new LoadingScreen();
+            SceneDescriptor scene = new SceneDescriptor(XElement.Parse("<SCENE><BACKGROUND>Bridge</BACKGROUND><FOREGROUND>BridgeRailing</FOREGROUND></SCENE>"));
+            typeof(LoadingScreen).GetField("m_SceneDescriptors", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(loading, new[] { scene, scene });
+            try
+            {
+                m_Host.Run(() => typeof(LoadingScreen).GetMethod("LoadSceneTextures", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(loading, new object[] { m_Host.Game.Content, new LoadProgressManager(100f) }));
+                Assert.Equal(new[] { "Bridge", "BridgeRailing" }, GLOBALOBJECTS.TextureDictionary.Keys);
+            }
+            finally
+            {
+                GLOBALOBJECTS.TextureDictionary = loaded;
+            }
         }
 
         [Fact]
