@@ -1169,13 +1169,16 @@ namespace Plank
 
             if (menuEntries.Count > 0)
             {
+                // Both arrows slide with the screen's transition.
+                Vector2 vArrowOffset = m_transitionFunction(this.ScreenState, MenuGraphicType.Arrows, this.TransitionPosition, 0, 0);
+
                 if (this.iScrollAmount > 0)
                 {
                     vPos.Y = GetYPositionForMenuItemSlot(0) - fSizeAfterCompensatingForAspectRatio / 2.0f;
 
                     tex = SharedGraphics.m_TriangleUp;
 
-                    HELPSPRITE.DrawSpriteW(spriteBatch, tex, fSize, vPos + m_transitionFunction(this.ScreenState, MenuGraphicType.Arrows, this.TransitionPosition, 0, 0), 0.0f, SpriteEffects.None, ColorWithMenuAlpha(Color.White));
+                    HELPSPRITE.DrawSpriteW(spriteBatch, tex, fSize, vPos + vArrowOffset, 0.0f, SpriteEffects.None, ColorWithMenuAlpha(Color.White));
                 }
 
                 if (iHighItemOnDisplay < (this.menuEntries.Count - 1))
@@ -1185,7 +1188,7 @@ namespace Plank
                     vPos.Y = GetYPositionForMenuItemSlot(this.iScrollWindow - 1) + GetHeightOfSlotLogical() + fSizeAfterCompensatingForAspectRatio / 2.0f;
                     tex = SharedGraphics.m_TriangleDown;
 
-                    HELPSPRITE.DrawSpriteW(spriteBatch, tex, fSize, vPos + m_transitionFunction(this.ScreenState, MenuGraphicType.Arrows, this.TransitionPosition, 0, 0), 0.0f, SpriteEffects.None, ColorWithMenuAlpha(Color.White));
+                    HELPSPRITE.DrawSpriteW(spriteBatch, tex, fSize, vPos + vArrowOffset, 0.0f, SpriteEffects.None, ColorWithMenuAlpha(Color.White));
                 }
             }
         }

@@ -64,18 +64,21 @@ namespace Plank.Tests
         {
             CustomAvatarAnimationData first = new CustomAvatarAnimationData("First", TimeSpan.FromSeconds(1.5), ThreeFrames(), null);
             CustomAvatarAnimationData second = new CustomAvatarAnimationData("Second", TimeSpan.FromSeconds(1.5), ThreeFrames(), null);
+            Func<AnimationTrack> secondQueuedBehindFirst = () =>
+            {
+                AnimationTrack queued = new AnimationTrack(500);
+                queued.StartAnimation(first, null, 0, 0, false, false);
+                queued.StartAnimation(second, null, 0, 0, false, true);
+                return queued;
+            };
 
             // The next animation fades in over the default crossfade's time at the end.
-            AnimationTrack track = new AnimationTrack(500);
-            track.StartAnimation(first, null, 0, 0, false, false);
-            track.StartAnimation(second, null, 0, 0, false, true);
+            AnimationTrack track = secondQueuedBehindFirst();
             track.Update(TimeSpan.FromMilliseconds(1100));
             Assert.Equal(AnimationTrackState.CrossFading, Peek.Field<AnimationTrackState>(track, "m_State"));
 
             // A step past the end leaves no time to fade: the next one takes over at once.
-            AnimationTrack late = new AnimationTrack(500);
-            late.StartAnimation(first, null, 0, 0, false, false);
-            late.StartAnimation(second, null, 0, 0, false, true);
+            AnimationTrack late = secondQueuedBehindFirst();
             late.Update(TimeSpan.FromSeconds(2));
             FullBoneList bones;
             float fFade;
