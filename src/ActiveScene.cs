@@ -39,7 +39,7 @@ namespace Plank
 
         private RenderTarget2D m_RenderTargetNormal;
         private RenderTarget2D m_RenderTargetTiny;
-        private static Vector2 m_vTinyFactor = new Vector2(0.1f, 0.1f);
+        private static Vector2 m_vTinyFactor = new Vector2(GLOBALSETTINGS.fRTScaleToBlur, GLOBALSETTINGS.fRTScaleToBlur);
 
         HelpState<AvatarFocusState> m_FocusState;
 
@@ -71,9 +71,9 @@ namespace Plank
             // The focus states run in order: Normal, then StartingFocus for 500 ms, then Groaning
             // for 5000 ms. Exit leads through Recovering for 200 ms.
             m_FocusState = new HelpState<AvatarFocusState>(AvatarFocusState.Normal, true, StateManagerUpdatedCallback);
-            m_FocusState.AddMainState(AvatarFocusState.StartingFocus, 500);
+            m_FocusState.AddMainState(AvatarFocusState.StartingFocus, GLOBALSETTINGS.iGroanDelay);
             m_FocusState.AddMainState(AvatarFocusState.Groaning, 5000);
-            m_FocusState.AddExitState(AvatarFocusState.Recovering, 200);
+            m_FocusState.AddExitState(AvatarFocusState.Recovering, GLOBALSETTINGS.iRecoveryDuration);
 
             // This rasterizer state, with scissor testing enabled, is used only when the
             // background is narrower than the screen.
@@ -83,14 +83,14 @@ namespace Plank
             GenericAnimation genericAnimation = new GenericAnimation("Plank1",true);
             m_AvatarFrame.StartAnimationInAnimationManager(genericAnimation, false);
 
-            m_AvatarFrame.AddJointRotationSprings(AvatarSpringManager.AllBones, 4.0f, 0.005f, 0.5f);
+            m_AvatarFrame.AddJointRotationSprings(AvatarSpringManager.AllBones, GLOBALSETTINGS.fDefaultSpringStrength, GLOBALSETTINGS.fDefaultSpringRandomImpulseRange, GLOBALSETTINGS.fDefaultSpringDampening);
 
             fFOV = sceneDescriptor.fFOV;
             // A zero read from the scene settings means the value was not set, so a default is
             // used. The same rule applies to each of the vector settings below.
             if (0.0f == fFOV)
             {
-                fFOV = 45.0f;
+                fFOV = GLOBALSETTINGS.fDefaultFOV;
             }
 
             vcAmbLight = sceneDescriptor.vcAmbLight;
@@ -265,7 +265,7 @@ namespace Plank
 
             StopGroaning();
 
-            m_AvatarFrame.SetJointRotationSprings(AvatarSpringManager.AllBones, 4.0f, 0.005f, 0.5f);
+            m_AvatarFrame.SetJointRotationSprings(AvatarSpringManager.AllBones, GLOBALSETTINGS.fDefaultSpringStrength, GLOBALSETTINGS.fDefaultSpringRandomImpulseRange, GLOBALSETTINGS.fDefaultSpringDampening);
 
             m_FocusState.ReturnToInitialState();
         }
@@ -311,7 +311,7 @@ namespace Plank
                         GLOBALOBJECTS.Sounds.PlayOnce(m_szGruntSoundGroup);
                         // The second spring value is set to zero during focus, and the resting
                         // value 0.005 is restored when the state returns to Normal or Recovering.
-                        m_AvatarFrame.SetJointRotationSprings(AvatarSpringManager.AllBones, 4.0f, 0.0f, 0.5f);
+                        m_AvatarFrame.SetJointRotationSprings(AvatarSpringManager.AllBones, GLOBALSETTINGS.fFocusedSpringStrength, GLOBALSETTINGS.fFocusedSpringRandomImpulseRange, GLOBALSETTINGS.fFocusedSpringDampening);
                         m_AvatarFrame.AvatarExpression = AvatarExpressions.Focused;
                         return;
                     case AvatarFocusState.Groaning:
@@ -319,7 +319,7 @@ namespace Plank
                         return;
                     case AvatarFocusState.Normal:
                     case AvatarFocusState.Recovering:
-                        m_AvatarFrame.SetJointRotationSprings(AvatarSpringManager.AllBones, 4.0f, 0.005f, 0.5f);
+                        m_AvatarFrame.SetJointRotationSprings(AvatarSpringManager.AllBones, GLOBALSETTINGS.fDefaultSpringStrength, GLOBALSETTINGS.fDefaultSpringRandomImpulseRange, GLOBALSETTINGS.fDefaultSpringDampening);
                         m_AvatarFrame.AvatarExpression = AvatarExpressions.RestingExpressions[m_iExpressionIndex];
                         return;
                     default:
@@ -332,12 +332,12 @@ namespace Plank
             {
                 GamePad.SetVibration(m_PlayerIndex, info.fStateLerp, info.fStateLerp);
                 // 0.03 -> 0
-                float flissk = 0.03f * info.fStateLerp;
+                float fRandomImpulseRange = 0.03f * info.fStateLerp;
                 m_AvatarFrame.SetJointRotationSpring(
                     AvatarBone.UpperTorso, 
-                    4.0f,
-                    flissk,
-                    0.5f);
+                    GLOBALSETTINGS.fFocusedSpringStrength,
+                    fRandomImpulseRange,
+                    GLOBALSETTINGS.fFocusedSpringDampening);
             }
 
         }

@@ -204,7 +204,7 @@ namespace Plank
         //--------------
         // SECTION: Menu
         public StartScreen(SceneDescriptor[] sceneDescriptors, Dictionary<string, LicenseDescriptor> licenseDescriptors, AvatarGroup avatarGroup)
-            : base("", 31.43f, 7f, eAlignHoriz.Center, MenuVerticalAlignment.Center, null)
+            : base("", GLOBALSETTINGS.fStartMenuTitleHeight, GLOBALSETTINGS.fDefaultMenuEntryHeight, eAlignHoriz.Center, MenuVerticalAlignment.Center, null)
         {
             
             m_TrialModeTracker = new TrialModeTracker();
@@ -277,7 +277,7 @@ namespace Plank
             INFOGLYPHS glyphsForLawyerPopup = new INFOGLYPHS(GLOBALSETTINGS.DefaultIGLowerRight);
             glyphsForLawyerPopup.Add(SharedGraphics.m_texButtonA, "Accept");
 
-            MessageBoxScreenLawyer messageBoxLawyer = new MessageBoxScreenLawyer(GLOBALSETTINGS.szLawyerPopup, eFonts.Miramonte_Bold, 5f, new INFOGLYPHS[] { glyphsForLawyerPopup });
+            MessageBoxScreenLawyer messageBoxLawyer = new MessageBoxScreenLawyer(GLOBALSETTINGS.szLawyerPopup, eFonts.Miramonte_Bold, GLOBALSETTINGS.fLawyerPopupSize, new INFOGLYPHS[] { glyphsForLawyerPopup });
             this.ScreenManager.AddScreen(messageBoxLawyer, null);
         }
         private void CreateBackgroundTextureArray()
@@ -303,7 +303,7 @@ namespace Plank
             backgroundTexList = null; //-- shouldn't need this beyond init
 
 
-            m_ScrollingSpriteCollage = new ScrollingSpriteCollage(m_WidescreenTextures, 8, 7f, 3f, -10f, true, true);
+            m_ScrollingSpriteCollage = new ScrollingSpriteCollage(m_WidescreenTextures, GLOBALSETTINGS.iNumRows, GLOBALSETTINGS.fTopAndBottomMargins, GLOBALSETTINGS.fSpacing, GLOBALSETTINGS.fScrollSpeed, true, true);
 
         }
         private void PlayMusic()
@@ -355,7 +355,7 @@ namespace Plank
             if (HELPGENERIC.IsPlayerSignedIn(e.PlayerIndex) == null)
             {
                 MessageBoxScreenYesNo messageBoxExit = new MessageBoxScreenYesNo(
-                    "You are not signed in.\nWould you like to continue\nwith a random avatar?", eFonts.Miramonte_Bold, 15f, m_StandardMsgBoxGlyphs);
+                    GLOBALSETTINGS.szNotSignedIn, GLOBALSETTINGS.NotSignedInFont, GLOBALSETTINGS.fMsgBoxNotSignedInHeight, m_StandardMsgBoxGlyphs);
                 messageBoxExit.Accepted += MsgBoxNotSignedInChoseYes;
                 messageBoxExit.Cancelled += MsgBoxNotSignedInChoseNo;
                 m_PlayerIndexTemp = e.PlayerIndex;
@@ -406,7 +406,7 @@ namespace Plank
         private void meExitSelected(Object sender, MenuActionEventArgs<NO_TAG> e)
         {
             MessageBoxScreenYesNo messageBoxExit = new MessageBoxScreenYesNo(
-                "Exit to Dashboard?", eFonts.Miramonte_Bold, 5f, m_StandardMsgBoxGlyphs);
+                GLOBALSETTINGS.szLeavingApp, GLOBALSETTINGS.LeavingAppFont, GLOBALSETTINGS.fMsgBoxLeavingAppHeight, m_StandardMsgBoxGlyphs);
             messageBoxExit.Accepted += MsgBoxExitChoseYes;
             messageBoxExit.Cancelled += MsgBoxExitChoseNo;
             m_PlayerIndexTemp = e.PlayerIndex;
@@ -465,7 +465,7 @@ namespace Plank
 
                 if (inputState.IsNewButtonPress(Buttons.LeftShoulder, ControllingPlayer, out unusedPlayerIndex))
                 {
-                    GLOBALOBJECTS.GridComponent[0].bDrawGrid = !GLOBALOBJECTS.GridComponent[0].bDrawGrid;
+                    GLOBALOBJECTS.GridComponent[GLOBALSETTINGS.GRID_INDEX_LOGICAL].bDrawGrid = !GLOBALOBJECTS.GridComponent[GLOBALSETTINGS.GRID_INDEX_LOGICAL].bDrawGrid;
                 }
                 if (inputState.IsNewButtonPress(Buttons.RightShoulder, ControllingPlayer, out unusedPlayerIndex))
                 {
@@ -530,8 +530,8 @@ namespace Plank
             spriteBatch.Begin();
             // The black copy is drawn first at the shadow offset so the white logo sits over it.
             // Both use the same rotation of about −9 degrees.
-            HELPSPRITE.DrawSpriteH(spriteBatch, SharedGraphics.m_TitleLogo, 22f, GLOBALSETTINGS.vTitleLogoShadowPosition, -0.15707964f, SpriteEffects.None, Color.Black);
-            HELPSPRITE.DrawSpriteH(spriteBatch, SharedGraphics.m_TitleLogo, 22f, GLOBALSETTINGS.vTitleLogoPosition, -0.15707964f, SpriteEffects.None, Color.White);
+            HELPSPRITE.DrawSpriteH(spriteBatch, SharedGraphics.m_TitleLogo, GLOBALSETTINGS.fTitleLogoHeight, GLOBALSETTINGS.vTitleLogoShadowPosition, GLOBALSETTINGS.fTitleLogoRotation, SpriteEffects.None, Color.Black);
+            HELPSPRITE.DrawSpriteH(spriteBatch, SharedGraphics.m_TitleLogo, GLOBALSETTINGS.fTitleLogoHeight, GLOBALSETTINGS.vTitleLogoPosition, GLOBALSETTINGS.fTitleLogoRotation, SpriteEffects.None, Color.White);
             spriteBatch.End();
         }
 

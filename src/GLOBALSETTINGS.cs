@@ -1,5 +1,5 @@
 using System;
-using Xfer = Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 
 
@@ -47,15 +47,15 @@ namespace Plank
         public const eFonts FontDefault = eFonts.Pescadero_Bold;
         public static readonly eFonts FontMenuTitleDefault = eFonts.Pescadero_Bold;
         public const eFonts FontMenuEntryText = eFonts.Miramonte_Bold;
-        public static readonly Xfer.Color DefaultTextColor = Xfer.Color.White;
-        public static readonly Xfer.Color FontColorMenuEntryUnselected = Xfer.Color.White;
-        public static readonly Xfer.Color FontColorMenuEntrySelected = Xfer.Color.Yellow;
+        public static readonly Color DefaultTextColor = Color.White;
+        public static readonly Color FontColorMenuEntryUnselected = Color.White;
+        public static readonly Color FontColorMenuEntrySelected = Color.Yellow;
         public const float fMenuScaleAddForSelected = .5f;
         public const float fMenuShadowOffsetPercentage = .08f;
         public const float fOptionsMenuEntryHeight = 4.7f;
         public const float fOptionsExtraMenuSpaceFactor = 1.5f;
         public const eFonts FontMenuEntryHelpText = eFonts.Miramonte_Bold;
-        public static readonly Xfer.Color FontMenuEntryHelpTextColor = Xfer.Color.White;
+        public static readonly Color FontMenuEntryHelpTextColor = Color.White;
         public const float fHelpTextHeight = 5;
 
         //DEFAULT SCREEN TEXT SETTINGS
@@ -66,11 +66,11 @@ namespace Plank
         public const float fSecondsPerSlideDefaultWithMusic = 5f;
 
         //DEFAULT LOADING SCREEN PERFORMANCE SETTINGS
-        public static readonly Xfer.Vector2 vLoadingControllerPos = new Xfer.Vector2(0, -10);
-        public static readonly Xfer.Vector2 vLoadingWarningPos = new Xfer.Vector2(0, -15);
-        public static readonly Xfer.Vector2 vWarningOffsetFromDiagram = new Xfer.Vector2(0, 4);
-        public static readonly Xfer.Vector2 vLoadingTextPos = new Xfer.Vector2(0, 25);
-        public static readonly Xfer.Vector2 vLoadingBarPos = new Xfer.Vector2(0, 30);
+        public static readonly Vector2 vLoadingControllerPos = new Vector2(0, -10);
+        public static readonly Vector2 vLoadingWarningPos = new Vector2(0, -15);
+        public static readonly Vector2 vWarningOffsetFromDiagram = new Vector2(0, 4);
+        public static readonly Vector2 vLoadingTextPos = new Vector2(0, 25);
+        public static readonly Vector2 vLoadingBarPos = new Vector2(0, 30);
         public const float fLoadingControllerHeight = 50;
         public const float fLoadingWarningHeight = 40;
         public const float fWarningTextHeight = 12;
@@ -90,12 +90,12 @@ namespace Plank
         public const int iDrawSets = 3;
 
         //TitleScreen
-        public static readonly Xfer.Vector2 vTitleLogoPosition = new Xfer.Vector2(0, -26);
-        private static readonly Xfer.Vector2 vTitleLogoShadowOffset = new Xfer.Vector2(0f, 1f);
+        public static readonly Vector2 vTitleLogoPosition = new Vector2(0, -26);
+        private static readonly Vector2 vTitleLogoShadowOffset = new Vector2(0f, 1f);
         /// <summary>
         /// Worked from the values above: (0, -26) plus (0, 1) gives (0, -25).
         /// </summary>
-        public static readonly Xfer.Vector2 vTitleLogoShadowPosition = vTitleLogoPosition + vTitleLogoShadowOffset;
+        public static readonly Vector2 vTitleLogoShadowPosition = vTitleLogoPosition + vTitleLogoShadowOffset;
         public const float fStartMenuTitleHeight = 31.43f;
         public const float fTitleLogoHeight = 22;
         /// <summary>
@@ -110,7 +110,7 @@ namespace Plank
         /// <summary>
         /// Only X is scaled, so the indicator travels along 89 percent of the bar width.
         /// </summary>
-        public static readonly Xfer.Vector2 vSlideshowIndicatorRangeScale = new Xfer.Vector2(.89f, 0);
+        public static readonly Vector2 vSlideshowIndicatorRangeScale = new Vector2(.89f, 0);
         public const float fSlideShowHeaderAreaHeight = 6;
         
         //IGPopupScreen
@@ -130,7 +130,7 @@ namespace Plank
         public const float fIGButtonTextSpacingDefault = 1;
         public const float fIGExtraLineSpacingDefault = 0;
         public const eFonts IGFontDefault = eFonts.Miramonte_Bold;
-        public static readonly Xfer.Vector2 vIGAddDefault = new Xfer.Vector2(2, 2);
+        public static readonly Vector2 vIGAddDefault = new Vector2(2, 2);
         public static readonly InfoGlyphSettings DefaultIGLowerRight = new InfoGlyphSettings(fIGButtonHeightDefault, 
                                                                                     fIGTextHeightDefault, 
                                                                                     fIGButtonTextSpacingDefault, 
@@ -231,16 +231,16 @@ namespace Plank
         /// this enum's order, one color per entry before MAX.
         /// </summary>
         public enum GridColors { White, Red, Orange, Yellow, Green, Blue, Purple, Gray, Black, MAX }
-        public static readonly Xfer.Color[] ActualGridColors = new Xfer.Color[]
-            { Xfer.Color.White, 
-              Xfer.Color.Red , 
-              Xfer.Color.Orange,
-              Xfer.Color.Yellow, 
-              Xfer.Color.Green,
-              Xfer.Color.Blue, 
-              Xfer.Color.Purple, 
-              Xfer.Color.Gray, 
-              Xfer.Color.Black };
+        public static readonly Color[] ActualGridColors = new Color[]
+            { Color.White, 
+              Color.Red , 
+              Color.Orange,
+              Color.Yellow, 
+              Color.Green,
+              Color.Blue, 
+              Color.Purple, 
+              Color.Gray, 
+              Color.Black };
 
         public const float fGridTextSize = 3f;
         public const eFonts GridFont = eFonts.Miramonte_Bold;
@@ -280,7 +280,7 @@ namespace Plank
         public static MsgListSettings MsgBuySettings = new MsgListSettings
             (1800, //iMessageTransitionInDurationMS
              1500, //iMessageTransitionOutDurationMS
-             new Xfer.Vector2(0, 6), //vShadowOffset
+             new Vector2(0, 6), //vShadowOffset
              0f, //fInterlinePadding, 
              6, //fTextHeight
              eAlignHoriz.Center, //justHoriz, 
@@ -295,7 +295,7 @@ namespace Plank
         public static MsgListSettings MsgDebugSettings = new MsgListSettings
             (5000, //iMessageTransitionInDurationMS
              1500, //iMessageTransitionOutDurationMS
-             new Xfer.Vector2(-50, -40), //vShadowOffset
+             new Vector2(-50, -40), //vShadowOffset
              0f, //fInterlinePadding
              4, //fTextHeight
              eAlignHoriz.Left, //justHoriz
@@ -306,9 +306,9 @@ namespace Plank
              ); //type
 
         
-        public static readonly Xfer.Vector2 vOffsetFromTopRight_FramerateCounter = new Xfer.Vector2(-25, 5);
-        public static readonly Xfer.Vector2 vOffsetFromTopRight_GCCounter = new Xfer.Vector2(-25, 10);
-        public static readonly Xfer.Vector2 vOffsetFromTopRight_AudioData = new Xfer.Vector2(-25, 15);
+        public static readonly Vector2 vOffsetFromTopRight_FramerateCounter = new Vector2(-25, 5);
+        public static readonly Vector2 vOffsetFromTopRight_GCCounter = new Vector2(-25, 10);
+        public static readonly Vector2 vOffsetFromTopRight_AudioData = new Vector2(-25, 15);
 
         /// <summary>
         /// Characters whose spacing is handled specially when text is drawn.
@@ -321,8 +321,8 @@ namespace Plank
         /// Read from SharedGraphics when this class is first touched, so those textures must exist
         /// by then or these fields stay null.
         /// </summary>
-        public static readonly Xfer.Graphics.Texture2D texMenuUpMarker = SharedGraphics.m_TriangleUp;
-        public static readonly Xfer.Graphics.Texture2D texMenuDownMarker = SharedGraphics.m_TriangleDown;
+        public static readonly Microsoft.Xna.Framework.Graphics.Texture2D texMenuUpMarker = SharedGraphics.m_TriangleUp;
+        public static readonly Microsoft.Xna.Framework.Graphics.Texture2D texMenuDownMarker = SharedGraphics.m_TriangleDown;
 
 #region LawyerScreen
         /// <summary>
@@ -353,7 +353,7 @@ namespace Plank
         public const float fBuyStringHeight = 5;
         public const string szBuyText = "Purchase app to unlock blurred scenes!";
         public const string szGameName = "Avatar Planking";
-        public static readonly Xfer.Color cBuyText = Xfer.Color.Red;
+        public static readonly Color cBuyText = Color.Red;
 #endregion
 
 #region AnimationCinemaStuff
@@ -374,16 +374,16 @@ namespace Plank
         public static readonly string szFullAnimationContentRootPath = "Avatars";
 
         //lighting
-        public static readonly Xfer.Vector3 vcDefaultAvatarAmbColor = new Xfer.Vector3(.55f, .55f, .55f);
-        public static readonly Xfer.Vector3 vcDefaultAvatarDirColor = new Xfer.Vector3(.4f, .4f, .4f);
+        public static readonly Vector3 vcDefaultAvatarAmbColor = new Vector3(.55f, .55f, .55f);
+        public static readonly Vector3 vcDefaultAvatarDirColor = new Vector3(.4f, .4f, .4f);
         /// <summary>
         /// Light direction for avatar lighting.
         /// </summary>
-        public static readonly Xfer.Vector3 vDefaultAvatarLightSource = new Xfer.Vector3(-.5f, -.6123f, -.6123f);
+        public static readonly Vector3 vDefaultAvatarLightSource = new Vector3(-.5f, -.6123f, -.6123f);
         /// <summary>
         /// Negative color values, used to drive avatar lighting darker than black.
         /// </summary>
-        public static readonly Xfer.Vector3 vcSuperBlack = new Xfer.Vector3(-20f, -20f, -20f);
+        public static readonly Vector3 vcSuperBlack = new Vector3(-20f, -20f, -20f);
 
         //general animationmanager/animationtrack stuff
         public const float fDefaultFadeInMS = 0f; // zero, because default animations aren't stored in a database, so they should be starting directly from "sitting flat"
@@ -408,8 +408,8 @@ namespace Plank
 
 
         //scene icons
-        public static readonly Xfer.Vector3 vDefaultPosition = new Xfer.Vector3(0, 0, 20);
-        public static readonly Xfer.Vector3 vDefaultAvatarRotation = new Xfer.Vector3(-1.5f, .28f, -.64f);
+        public static readonly Vector3 vDefaultPosition = new Vector3(0, 0, 20);
+        public static readonly Vector3 vDefaultAvatarRotation = new Vector3(-1.5f, .28f, -.64f);
         public const float fDefaultFOV = 45f;
 
 

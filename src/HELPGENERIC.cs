@@ -132,7 +132,7 @@ namespace Plank
             }
             else
             {
-                screenManager.AddScreen(new MessageBoxScreen("Player cannot purchase content", eFonts.Miramonte_Bold, 6f), playerIndex);
+                screenManager.AddScreen(new MessageBoxScreen(GLOBALSETTINGS.szCannotPurchase, GLOBALSETTINGS.CannotPurchaseFont, GLOBALSETTINGS.fMsgBoxCannotPurchaseHeight), playerIndex);
                 return null;
 
             }

@@ -25,7 +25,7 @@ namespace Plank
         private readonly eAlignHoriz[] m_Alignments;
 
 	    private double fTransitionOnTime = 0.2;
-	    private double fTransitiOffOffTime = 0.2;
+	    private double fTransitionOffTime = 0.2;
 
         private readonly INFOGLYPHS m_InfoGlyphs;
 
@@ -53,7 +53,7 @@ namespace Plank
 			m_Font = p_font;
 
             TransitionOnTime = TimeSpan.FromSeconds(fTransitionOnTime);
-            TransitionOffTime = TimeSpan.FromSeconds(fTransitiOffOffTime);
+            TransitionOffTime = TimeSpan.FromSeconds(fTransitionOffTime);
 
             m_szColumn1Values = new string[iMax];
 
@@ -108,21 +108,21 @@ namespace Plank
 			{
                 m_fStringHeights = new float[iMax];
 
-				m_fStringHeights[0] = 5;
-                m_fStringHeights[1] = 5;
-                m_fStringHeights[2] = 5;
+				m_fStringHeights[0] = GLOBALSETTINGS.fTitleHeight;
+                m_fStringHeights[1] = GLOBALSETTINGS.fTitleHeight;
+                m_fStringHeights[2] = GLOBALSETTINGS.fAuthorHeight;
 
-			    m_fStringHeights[3] = 5;
+			    m_fStringHeights[3] = GLOBALSETTINGS.fAuthorHeight;
                 for (int i = 0; i < iLongArrayIndices.Length; ++i)
                 {
-                    m_fStringHeights[iLongArrayIndices[i]] = 5;
+                    m_fStringHeights[iLongArrayIndices[i]] = GLOBALSETTINGS.fURLHeight;
                 }
 
-                m_fStringHeights[4] = 5;
-                m_fStringHeights[5] = 5;
+                m_fStringHeights[4] = GLOBALSETTINGS.fLicenseHeight;
+                m_fStringHeights[5] = GLOBALSETTINGS.fSpacingHeight;
                 for (int i = 0; i < iDisclaimerIndices.Length; ++i)
                 {
-                    m_fStringHeights[iDisclaimerIndices[i]] = 5;
+                    m_fStringHeights[iDisclaimerIndices[i]] = GLOBALSETTINGS.fDisclaimerHeight;
                 }
             }
 

@@ -35,7 +35,7 @@ namespace Plank
         /// <param name="p_currentBGMusic">The current background music, or Off</param>
         /// <param name="p_EventHandler">Handles music being chosen </param>
         public MusicChoices(BackgroundMusic p_currentBGMusic, EventHandler<MenuActionEventArgs<NO_TAG>> p_EventHandler)
-            : base("Choose Tunage", 12, 7, eAlignHoriz.Center, MenuVerticalAlignment.Center, null)
+            : base("Choose Tunage", GLOBALSETTINGS.fDefaultMenuTitleHeight, GLOBALSETTINGS.fDefaultMenuEntryHeight, eAlignHoriz.Center, MenuVerticalAlignment.Center, null)
         {
             m_EventHandler = p_EventHandler;
             m_currentBGMusic = p_currentBGMusic;

@@ -32,12 +32,12 @@ namespace Plank
         /// <summary>
         /// Copies field by field so edits to the copy leave the source untouched.
         /// </summary>
-        public OPTIONS(OPTIONS o1)
+        public OPTIONS(OPTIONS other)
         {
-            bAutoAdvance = o1.bAutoAdvance;
-            fSecondsPerSlide = o1.fSecondsPerSlide;
-            bAudio = o1.bAudio;
-            BGM = o1.BGM;
+            bAutoAdvance = other.bAutoAdvance;
+            fSecondsPerSlide = other.fSecondsPerSlide;
+            bAudio = other.bAudio;
+            BGM = other.BGM;
         }
 
         /// <summary>
@@ -45,14 +45,14 @@ namespace Plank
         /// </summary>
         public static float DefaultSecondsPerSlide
         {
-            get { return 3.5f; }
+            get { return GLOBALSETTINGS.fSecondsPerSlideDefault; }
         }
         /// <summary>
         /// How many seconds per slide is a good default assuming there is background music?
         /// </summary>
         public static float DefaultSecondsPerSlideWithMusic
         {
-            get { return 5f; }
+            get { return GLOBALSETTINGS.fSecondsPerSlideDefaultWithMusic; }
         }
 
         /// <summary>

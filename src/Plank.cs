@@ -24,9 +24,9 @@ namespace Plank
         #endregion
 
         #region Private Tweakable Vars
-        private String m_szBlankBackgroundTexture = @"Bitmaps\Other\White";
-        private float m_fTargetFramerate = 60f;
-        private Boolean m_bIsFixedTimeStep = true;
+        private String m_szBlankBackgroundTexture = GLOBALSETTINGS.szBlankBackgroundTexture;
+        private float m_fTargetFramerate = GLOBALSETTINGS.fTargetFramerate;
+        private Boolean m_bIsFixedTimeStep = GLOBALSETTINGS.bIsFixedTimeStep;
         #endregion
 
         SpriteBatch spriteBatch;
@@ -166,7 +166,7 @@ namespace Plank
             // Determine if we are running in widescreen
             float fAspectRatio = (float)m_vScreenResolution.X / (float)m_vScreenResolution.Y;
 
-            string temp = m_vScreenResolution.X + @"x" + m_vScreenResolution.Y;
+            string szResolution = m_vScreenResolution.X + @"x" + m_vScreenResolution.Y;
 
             if (fAspectRatio > fMaxAspectRatioForWideScreenMode)
                 m_bScreenIsWidescreen = true;
@@ -198,18 +198,18 @@ namespace Plank
             {
                 if (m_vScreenResolution.Y == 480)
                 {
-                    temp = HD720p.X + @"x" + HD720p.Y;
+                    szResolution = HD720p.X + @"x" + HD720p.Y;
                     m_vBackBufferSize = HD720p;
                 }
                 else
                 {
-                    temp = HD1080p.X + @"x" + HD1080p.Y;
+                    szResolution = HD1080p.X + @"x" + HD1080p.Y;
                     m_vBackBufferSize = HD1080p;
                 }
             }
             else
             {
-                temp = SVGA.X + @"x" + SVGA.Y;
+                szResolution = SVGA.X + @"x" + SVGA.Y;
                 m_vBackBufferSize = SVGA;
             }
 
@@ -270,11 +270,11 @@ namespace Plank
 
             for (int I = 0; I < GLOBALOBJECTS.GridComponent.Length; I++)
             {
-                GLOBALOBJECTS.GridComponent[I] = new GridComponent(this, 2, GLOBALOBJECTS.PrimitiveBatch, I == 0 ? true : false);
+                GLOBALOBJECTS.GridComponent[I] = new GridComponent(this, 2, GLOBALOBJECTS.PrimitiveBatch, I == GLOBALSETTINGS.GRID_INDEX_LOGICAL);
             }
 
-            GLOBALOBJECTS.GridComponent[0].bDrawGrid = true;
-            GLOBALOBJECTS.GridComponent[1].bDrawGrid = false;
+            GLOBALOBJECTS.GridComponent[GLOBALSETTINGS.GRID_INDEX_LOGICAL].bDrawGrid = true;
+            GLOBALOBJECTS.GridComponent[GLOBALSETTINGS.GRID_INDEX_SCREEN].bDrawGrid = false;
 
             for (int I = 0; I < GLOBALOBJECTS.GridComponent.Length; I++)
             {

@@ -25,9 +25,9 @@ namespace Plank
                 m_Blur = Content.Load<Effect>(@"FX\Blur");
                 // These parameter names must match the Blur effect file, or the indexer returns
                 // null and SetValue throws.
-                m_Blur.Parameters["fBlur"].SetValue(.016f);
-                m_Blur.Parameters["iNumSamples"].SetValue(10);
-                m_Blur.Parameters["fMult"].SetValue(1.3f);
+                m_Blur.Parameters["fBlur"].SetValue(GLOBALSETTINGS.fBlurInitialDistance);
+                m_Blur.Parameters["iNumSamples"].SetValue(GLOBALSETTINGS.iBlurNumSamples);
+                m_Blur.Parameters["fMult"].SetValue(GLOBALSETTINGS.fBlurMult);
                 InitSpriteEffectParamsForVertexShader(m_Blur);
                
                 m_SpriteEffect = Content.Load<Effect>(@"FX\SpriteEffect");

@@ -64,7 +64,7 @@ namespace Plank
         static string[] szRGB = { "Red", "Green", "Blue" };
         static string[] szXYZ = { "X", "Y", "Z" };
 
-        static float fMenuEntryHeight = 6f;
+        static float fMenuEntryHeight = GLOBALSETTINGS.fSlideshowMenuEntryHeight;
 
         readonly Vector2 m_vSlideShowBar;
         ProgressBar m_ProgressBar;
@@ -155,8 +155,8 @@ namespace Plank
             // The progress bar sits just below the top of the safe area, and the buy text is
             // placed relative to it.
             m_vSlideShowBar = new Vector2(0, ScreenMath.TopOfSafeArea + 1.5f);
-            m_ProgressBar.SetBGPosAndHeight(m_vSlideShowBar, 3);
-            m_ProgressBar.SetIndicatorHeight(4);
+            m_ProgressBar.SetBGPosAndHeight(m_vSlideShowBar, GLOBALSETTINGS.fSlideShowBarHeight);
+            m_ProgressBar.SetIndicatorHeight(GLOBALSETTINGS.fSlideShowBarIndicatorHeight);
             m_ProgressBar.Direction = ProgressBarDirection.Right;
             m_ProgressBar.IndicatorRangeScale = GLOBALSETTINGS.vSlideshowIndicatorRangeScale;
             m_ProgressBar.CurrentProgress = 0;
@@ -195,12 +195,12 @@ namespace Plank
                 {
                     // Ambient colour steps are clamped to the range -5 to 1. The large increase
                     // alone clamps to 0 to 1.
-                    HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, i, 0.01f, -5.0f, 1.0f);
+                    HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, i, GLOBALSETTINGS.fSmallAmount, GLOBALSETTINGS.fEditingColorMin, GLOBALSETTINGS.fEditingColorMax);
                 }
             }
             else
             {
-                HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, iSelected, 0.01f, -5.0f, 1.0f);
+                HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, iSelected, GLOBALSETTINGS.fSmallAmount, GLOBALSETTINGS.fEditingColorMin, GLOBALSETTINGS.fEditingColorMax);
             }
             SetMenuEntryText();
         }
@@ -212,12 +212,12 @@ namespace Plank
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, i, -0.01f, -5.0f, 1.0f);
+                    HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, i, -GLOBALSETTINGS.fSmallAmount, GLOBALSETTINGS.fEditingColorMin, GLOBALSETTINGS.fEditingColorMax);
                 }
             }
             else
             {
-                HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, iSelected, -0.01f, -5.0f, 1.0f);
+                HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, iSelected, -GLOBALSETTINGS.fSmallAmount, GLOBALSETTINGS.fEditingColorMin, GLOBALSETTINGS.fEditingColorMax);
             }
             SetMenuEntryText();
         }
@@ -229,12 +229,12 @@ namespace Plank
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, i, 0.1f, 0.0f, 1.0f);
+                    HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, i, GLOBALSETTINGS.fLargeAmount, 0.0f, 1.0f);
                 }
             }
             else
             {
-                HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, iSelected, 0.1f, 0.0f, 1.0f);
+                HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, iSelected, GLOBALSETTINGS.fLargeAmount, 0.0f, 1.0f);
             }
             SetMenuEntryText();
         }
@@ -246,12 +246,12 @@ namespace Plank
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, i, -0.1f, -5.0f, 1.0f);
+                    HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, i, -GLOBALSETTINGS.fLargeAmount, GLOBALSETTINGS.fEditingColorMin, GLOBALSETTINGS.fEditingColorMax);
                 }
             }
             else
             {
-                HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, iSelected, -0.1f, -5.0f, 1.0f);
+                HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, iSelected, -GLOBALSETTINGS.fLargeAmount, GLOBALSETTINGS.fEditingColorMin, GLOBALSETTINGS.fEditingColorMax);
             }
             SetMenuEntryText();
         }
@@ -259,14 +259,14 @@ namespace Plank
         void meAmbColorHugeIncrease(object sender, MenuActionEventArgs<NO_TAG> e)
         {
             int iSelected = (int)(sender as MenuEntry).Tag;
-            HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, iSelected, 0.25f, -5.0f, 1.0f);
+            HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, iSelected, GLOBALSETTINGS.fHugeAmount, GLOBALSETTINGS.fEditingColorMin, GLOBALSETTINGS.fEditingColorMax);
             SetMenuEntryText();
         }
 
         void meAmbColorHugeDecrease(object sender, MenuActionEventArgs<NO_TAG> e)
         {
             int iSelected = (int)(sender as MenuEntry).Tag;
-            HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, iSelected, -0.25f, -5.0f, 1.0f);
+            HELPMATH.UpdateVector3(ref m_ActiveScene.vcAmbLight, iSelected, -GLOBALSETTINGS.fHugeAmount, GLOBALSETTINGS.fEditingColorMin, GLOBALSETTINGS.fEditingColorMax);
             SetMenuEntryText();
         }
 
@@ -278,12 +278,12 @@ namespace Plank
                 for (int i = 0; i < 3; i++)
                 {
                     // Directional colour components are clamped to -5 to 1.
-                    HELPMATH.UpdateVector3(ref m_ActiveScene.vcDirLight, i, 0.01f, -5.0f, 1.0f);
+                    HELPMATH.UpdateVector3(ref m_ActiveScene.vcDirLight, i, GLOBALSETTINGS.fSmallAmount, GLOBALSETTINGS.fEditingColorMin, GLOBALSETTINGS.fEditingColorMax);
                 }
             }
             else
             {
-                HELPMATH.UpdateVector3(ref m_ActiveScene.vcDirLight, iSelected, 0.01f, -5.0f, 1.0f);
+                HELPMATH.UpdateVector3(ref m_ActiveScene.vcDirLight, iSelected, GLOBALSETTINGS.fSmallAmount, GLOBALSETTINGS.fEditingColorMin, GLOBALSETTINGS.fEditingColorMax);
             }
             SetMenuEntryText();
         }
@@ -295,12 +295,12 @@ namespace Plank
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    HELPMATH.UpdateVector3(ref m_ActiveScene.vcDirLight, i, -0.01f, -5.0f, 1.0f);
+                    HELPMATH.UpdateVector3(ref m_ActiveScene.vcDirLight, i, -GLOBALSETTINGS.fSmallAmount, GLOBALSETTINGS.fEditingColorMin, GLOBALSETTINGS.fEditingColorMax);
                 }
             }
             else
             {
-                HELPMATH.UpdateVector3(ref m_ActiveScene.vcDirLight, iSelected, -0.01f, -5.0f, 1.0f);
+                HELPMATH.UpdateVector3(ref m_ActiveScene.vcDirLight, iSelected, -GLOBALSETTINGS.fSmallAmount, GLOBALSETTINGS.fEditingColorMin, GLOBALSETTINGS.fEditingColorMax);
             }
             SetMenuEntryText();
         }
@@ -308,28 +308,28 @@ namespace Plank
         void meDirColorLargeIncrease(object sender, MenuActionEventArgs<NO_TAG> e)
         {
             int iSelected = (int)(sender as MenuEntry).Tag;
-            HELPMATH.UpdateVector3(ref m_ActiveScene.vcDirLight, iSelected, 0.1f, -5.0f, 1.0f);
+            HELPMATH.UpdateVector3(ref m_ActiveScene.vcDirLight, iSelected, GLOBALSETTINGS.fLargeAmount, GLOBALSETTINGS.fEditingColorMin, GLOBALSETTINGS.fEditingColorMax);
             SetMenuEntryText();
         }
 
         void meDirColorLargeDecrease(object sender, MenuActionEventArgs<NO_TAG> e)
         {
             int iSelected = (int)(sender as MenuEntry).Tag;
-            HELPMATH.UpdateVector3(ref m_ActiveScene.vcDirLight, iSelected, -0.1f, -5.0f, 1.0f);
+            HELPMATH.UpdateVector3(ref m_ActiveScene.vcDirLight, iSelected, -GLOBALSETTINGS.fLargeAmount, GLOBALSETTINGS.fEditingColorMin, GLOBALSETTINGS.fEditingColorMax);
             SetMenuEntryText();
         }
 
         void meDirColorHugeIncrease(object sender, MenuActionEventArgs<NO_TAG> e)
         {
             int iSelected = (int)(sender as MenuEntry).Tag;
-            HELPMATH.UpdateVector3(ref m_ActiveScene.vcDirLight, iSelected, 0.25f, -5.0f, 1.0f);
+            HELPMATH.UpdateVector3(ref m_ActiveScene.vcDirLight, iSelected, GLOBALSETTINGS.fHugeAmount, GLOBALSETTINGS.fEditingColorMin, GLOBALSETTINGS.fEditingColorMax);
             SetMenuEntryText();
         }
 
         void meDirColorHugeDecrease(object sender, MenuActionEventArgs<NO_TAG> e)
         {
             int iSelected = (int)(sender as MenuEntry).Tag;
-            HELPMATH.UpdateVector3(ref m_ActiveScene.vcDirLight, iSelected, -0.25f, -5.0f, 1.0f);
+            HELPMATH.UpdateVector3(ref m_ActiveScene.vcDirLight, iSelected, -GLOBALSETTINGS.fHugeAmount, GLOBALSETTINGS.fEditingColorMin, GLOBALSETTINGS.fEditingColorMax);
             SetMenuEntryText();
         }
 
@@ -341,12 +341,12 @@ namespace Plank
                 for (int i = 0; i < 3; i++)
                 {
                     // Light direction components are clamped to -1 to 1.
-                    HELPMATH.UpdateVector3(ref m_ActiveScene.vDirLightSource, i, 0.01f, -1.0f, 1.0f);
+                    HELPMATH.UpdateVector3(ref m_ActiveScene.vDirLightSource, i, GLOBALSETTINGS.fSmallAmount, -1.0f, 1.0f);
                 }
             }
             else
             {
-                HELPMATH.UpdateVector3(ref m_ActiveScene.vDirLightSource, iSelected, 0.01f, -1.0f, 1.0f);
+                HELPMATH.UpdateVector3(ref m_ActiveScene.vDirLightSource, iSelected, GLOBALSETTINGS.fSmallAmount, -1.0f, 1.0f);
             }
             
             SetMenuEntryText();
@@ -359,12 +359,12 @@ namespace Plank
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    HELPMATH.UpdateVector3(ref m_ActiveScene.vDirLightSource, i, -0.01f, -1.0f, 1.0f);
+                    HELPMATH.UpdateVector3(ref m_ActiveScene.vDirLightSource, i, -GLOBALSETTINGS.fSmallAmount, -1.0f, 1.0f);
                 }
             }
             else
             {
-                HELPMATH.UpdateVector3(ref m_ActiveScene.vDirLightSource, iSelected, -0.01f, -1.0f, 1.0f);
+                HELPMATH.UpdateVector3(ref m_ActiveScene.vDirLightSource, iSelected, -GLOBALSETTINGS.fSmallAmount, -1.0f, 1.0f);
             }
             SetMenuEntryText();
         }
@@ -372,28 +372,28 @@ namespace Plank
         void meDirLightSourceLargeIncrease(object sender, MenuActionEventArgs<NO_TAG> e)
         {
             int iSelected = (int)(sender as MenuEntry).Tag;
-            HELPMATH.UpdateVector3(ref m_ActiveScene.vDirLightSource, iSelected, 0.1f, -1.0f, 1.0f);
+            HELPMATH.UpdateVector3(ref m_ActiveScene.vDirLightSource, iSelected, GLOBALSETTINGS.fLargeAmount, -1.0f, 1.0f);
             SetMenuEntryText();
         }
 
         void meDirLightSourceLargeDecrease(object sender, MenuActionEventArgs<NO_TAG> e)
         {
             int iSelected = (int)(sender as MenuEntry).Tag;
-            HELPMATH.UpdateVector3(ref m_ActiveScene.vDirLightSource, iSelected, -0.1f, -1.0f, 1.0f);
+            HELPMATH.UpdateVector3(ref m_ActiveScene.vDirLightSource, iSelected, -GLOBALSETTINGS.fLargeAmount, -1.0f, 1.0f);
             SetMenuEntryText();
         }
 
         void meDirLightSourceHugeIncrease(object sender, MenuActionEventArgs<NO_TAG> e)
         {
             int iSelected = (int)(sender as MenuEntry).Tag;
-            HELPMATH.UpdateVector3(ref m_ActiveScene.vDirLightSource, iSelected, 0.25f, -1.0f, 1.0f);
+            HELPMATH.UpdateVector3(ref m_ActiveScene.vDirLightSource, iSelected, GLOBALSETTINGS.fHugeAmount, -1.0f, 1.0f);
             SetMenuEntryText();
         }
 
         void meDirLightSourceHugeDecrease(object sender, MenuActionEventArgs<NO_TAG> e)
         {
             int iSelected = (int)(sender as MenuEntry).Tag;
-            HELPMATH.UpdateVector3(ref m_ActiveScene.vDirLightSource, iSelected, -0.25f, -1.0f, 1.0f);
+            HELPMATH.UpdateVector3(ref m_ActiveScene.vDirLightSource, iSelected, -GLOBALSETTINGS.fHugeAmount, -1.0f, 1.0f);
             SetMenuEntryText();
         }
 
@@ -751,7 +751,7 @@ namespace Plank
             glyphs[1] = new INFOGLYPHS(GLOBALSETTINGS.DefaultIGLowerLeft);
             glyphs[1].Add(SharedGraphics.m_texButtonA, "Yes");
 
-            MessageBoxScreenYesNo yesNoScreen = new MessageBoxScreenYesNo("Exit to main menu?", eFonts.Miramonte_Bold, 5, glyphs);
+            MessageBoxScreenYesNo yesNoScreen = new MessageBoxScreenYesNo(GLOBALSETTINGS.szLeavingSlideshow, GLOBALSETTINGS.LeavingSlideshowFont, GLOBALSETTINGS.fMsgBoxLeavingSlideshowHeight, glyphs);
             yesNoScreen.Accepted += this.MsgBoxChoseYes;
             yesNoScreen.Cancelled += this.MsgBoxChoseNo;
             ScreenManager.AddScreen(yesNoScreen, ControllingPlayer);
@@ -828,7 +828,7 @@ namespace Plank
                 }
                 else
                 {
-                    m_BackgroundMusic.VolumeLocal = 0.25f;
+                    m_BackgroundMusic.VolumeLocal = GLOBALSETTINGS.fDefaultVolumeMusic;
                 }
             }
         }
@@ -979,7 +979,7 @@ namespace Plank
             {
                 if( HELPGENERIC.IsPlayerSignedIn( (int)ControllingPlayer ) == null )
                 {
-                    screenManager.AddScreen(new MessageBoxScreen("You signed out\nand abandoned\nyour poor avatar!", eFonts.Miramonte_Bold, 12), ControllingPlayer);
+                    screenManager.AddScreen(new MessageBoxScreen(GLOBALSETTINGS.szSignedOutDuringSlideshow, eFonts.Miramonte_Bold, 12), ControllingPlayer);
                     LeaveScreen();
 
                     m_bIsSignedInPlayer = false;
@@ -1023,7 +1023,7 @@ namespace Plank
                 // itself stays put.
                 Vector2 vSlideShowBarPosFixed = m_vSlideShowBar;
                 vSlideShowBarPosFixed.Y += 3.0f;
-                SharedFonts.DrawString(spriteBatch, eFonts.Miramonte_Bold, "Purchase app to unlock blurred scenes!", vSlideShowBarPosFixed, GLOBALSETTINGS.cBuyText, 5.0f, eAlignHoriz.Center, eAlignVert.Top, false);
+                SharedFonts.DrawString(spriteBatch, eFonts.Miramonte_Bold, GLOBALSETTINGS.szBuyText, vSlideShowBarPosFixed, GLOBALSETTINGS.cBuyText, GLOBALSETTINGS.fBuyStringHeight, eAlignHoriz.Center, eAlignVert.Top, false);
                 spriteBatch.End();
             }
         }

@@ -38,7 +38,7 @@ namespace Plank
 
 
         public SlideShowChoices( OPTIONS options, EventHandler<OPTIONS> p_EventHandler )
-            : base( "Choose Tunage", 12, 7, eAlignHoriz.Center, MenuVerticalAlignment.Center, null )
+            : base( "Choose Tunage", GLOBALSETTINGS.fDefaultMenuTitleHeight, GLOBALSETTINGS.fDefaultMenuEntryHeight, eAlignHoriz.Center, MenuVerticalAlignment.Center, null )
         {
             m_EventHandler = p_EventHandler;
             m_Options = options;
