@@ -143,8 +143,7 @@ namespace Plank
             // Polls the async result until it completes, so the calling thread is blocked and
             // spinning for the whole fetch; EndGetFromGamer may still throw if the request failed.
             do{} while (!ar.IsCompleted);
-            AvatarDescription d = AvatarDescription.EndGetFromGamer(ar);
-            return d;
+            return AvatarDescription.EndGetFromGamer(ar);
         }
         public static string NotSignedInString = "Not signed in";
         public static AVATARTOADD GetAvatarToAdd(PlayerIndex index)
@@ -192,20 +191,17 @@ namespace Plank
             // A mouth move lasts half as long as a beat, so 4 moves at 120 take as long as 2
             // beats.
             long lTicks = BeatsToTicks(lMoves, lTempo) / 2;
-            TimeSpan ts = new TimeSpan(lTicks);
-            return ts;
+            return new TimeSpan(lTicks);
         }
         public static TimeSpan BeatsToTimeSpan(long lBeats, long lTempo)
         {
             long lTicks = BeatsToTicks(lBeats, lTempo);
-            TimeSpan ts = new TimeSpan(lTicks);
-            return ts;
+            return new TimeSpan(lTicks);
         }
 
         public static string StringPercent(double fPercentage)
         {
-            string sz = string.Format("{0:0.}%", fPercentage * 100);
-            return sz;
+            return string.Format("{0:0.}%", fPercentage * 100);
         }
 
         public static string String(TimeSpan ts)
@@ -247,8 +243,7 @@ namespace Plank
             bool bHasEnum = Enum.IsDefined(typeof(T), sz);;
             if (bHasEnum)
             {
-                T e = (T)Enum.Parse(typeof(T), sz, true);
-                return e;
+                return (T)Enum.Parse(typeof(T), sz, true);
             }
             return default(T);
         }

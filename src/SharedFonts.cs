@@ -91,8 +91,7 @@ namespace Plank
             // Scales the measured size so its height equals fHeight. For example, a logical size
             // of 40x10 with fHeight 5 gives scale 0.5 and a length of 20.
             float scale = fHeight / vLogicalSize.Y;
-            float fLogicalLength = scale * vLogicalSize.X;
-            return fLogicalLength;
+            return scale * vLogicalSize.X;
         }
 
         //add new text
