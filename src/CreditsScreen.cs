@@ -212,9 +212,9 @@ namespace Plank
 		{
 			List<string> ClosedCaptainAuthors = new List<string>();
 			foreach (string sz in GLOBALSETTINGS.szMainDisclaimer)
-				AddItemAtPlaceholder("MainDisclaimer", sz, eAlignHoriz.Center, fHeight: 5.0f);
+				AddItemAtPlaceholder("MainDisclaimer", sz, eAlignHoriz.Center, fHeight: GLOBALSETTINGS.fDisclaimerHeight);
 			foreach (string sz in GLOBALSETTINGS.szExtraCreditsDisclaimers)
-				AddItemAtPlaceholder("DisclaimerCreditsOnly",sz, eAlignHoriz.Center, fHeight: 5.0f);
+				AddItemAtPlaceholder("DisclaimerCreditsOnly",sz, eAlignHoriz.Center, fHeight: GLOBALSETTINGS.fDisclaimerHeight);
 			foreach (LicenseDescriptor  ld in m_LicenseDescriptorsInOrder)
 			{
 				if (!String.IsNullOrEmpty(ld.szURL))
@@ -240,13 +240,13 @@ namespace Plank
 					sz = ("by " + ld.szAuthor);
 					foreach (string title in asz)
 						if (title != null)
-							AddItemAtPlaceholder("Photos", title, eAlignHoriz.Center, fHeight: 5.0f);
-					AddItemAtPlaceholder("Photos", sz, eAlignHoriz.Center, fHeight: 5.0f);
-					AddItemAtPlaceholder("Photos", ld.szLicense, eAlignHoriz.Center, fHeight: 5.0f);
+							AddItemAtPlaceholder("Photos", title, eAlignHoriz.Center, fHeight: GLOBALSETTINGS.fTitleHeight);
+					AddItemAtPlaceholder("Photos", sz, eAlignHoriz.Center, fHeight: GLOBALSETTINGS.fAuthorHeight);
+					AddItemAtPlaceholder("Photos", ld.szLicense, eAlignHoriz.Center, fHeight: GLOBALSETTINGS.fLicenseHeight);
 					string[] aszSplitURL = HELPGENERIC.SplitURL(ld.szURL);
 					for (int i = 0; i < aszSplitURL.Length; i++)
-						AddItemAtPlaceholder("Photos", aszSplitURL[i], eAlignHoriz.Center, fHeight: 5.0f);
-					AddItemAtPlaceholder("Photos", "", eAlignHoriz.Center, fHeight: 5.0f);	//	lines below entry
+						AddItemAtPlaceholder("Photos", aszSplitURL[i], eAlignHoriz.Center, fHeight: GLOBALSETTINGS.fURLHeight);
+					AddItemAtPlaceholder("Photos", "", eAlignHoriz.Center, fHeight: GLOBALSETTINGS.fSpacingHeight);	//	lines below entry
 				}
 				else if (ld.szTitle != null)
 				{
@@ -254,14 +254,14 @@ namespace Plank
 					//		their name is in the game even though no photos were contributed (without this they wouldn't know)
 					string sz = '"' + ld.szTitle + '"';
 					string szAuthor = ("by " + ld.szAuthor);
-					AddItemAtPlaceholder("Photos", sz, eAlignHoriz.Center, fHeight: 5.0f);
-					AddItemAtPlaceholder("Photos", szAuthor, eAlignHoriz.Center, fHeight: 5.0f);
-					AddItemAtPlaceholder("Photos", "", eAlignHoriz.Center, fHeight: 5.0f);
+					AddItemAtPlaceholder("Photos", sz, eAlignHoriz.Center, fHeight: GLOBALSETTINGS.fTitleHeight);
+					AddItemAtPlaceholder("Photos", szAuthor, eAlignHoriz.Center, fHeight: GLOBALSETTINGS.fAuthorHeight);
+					AddItemAtPlaceholder("Photos", "", eAlignHoriz.Center, fHeight: GLOBALSETTINGS.fSpacingHeight);
 				}
 				else if (!ClosedCaptainAuthors.Contains(ld.szAuthor.ToLower()))
 				{
 					//	has nothing but author info (no photos contributed, but awknowledged for contributing to Closed Captain)
-					AddItemAtPlaceholder("UntitledContributors", ld.szAuthor, eAlignHoriz.Center, fHeight: 5.0f);
+					AddItemAtPlaceholder("UntitledContributors", ld.szAuthor, eAlignHoriz.Center, fHeight: GLOBALSETTINGS.fAuthorHeight);
 					ClosedCaptainAuthors.Add(ld.szAuthor.ToLower());
 				}
 			}
@@ -271,11 +271,11 @@ namespace Plank
 		{
 			foreach (SoundLicenseDescriptor sld in m_SoundLicenseDescriptorsInOrder)
 			{
-				AddItemAtPlaceholder("FreeSounds", sld.szSound, eAlignHoriz.Center, fHeight: 5.0f);
-				AddItemAtPlaceholder("FreeSounds", sld.szSoundURL, eAlignHoriz.Center, fHeight: 5.0f);
-				AddItemAtPlaceholder("FreeSounds", ("by " + sld.szAuthor), eAlignHoriz.Center, fHeight: 5.0f);
-				AddItemAtPlaceholder("FreeSounds", sld.szAuthorURL, eAlignHoriz.Center, fHeight: 5.0f);
-				AddItemAtPlaceholder("FreeSounds", "", eAlignHoriz.Center, fHeight: 5.0f);	//	lines below entry
+				AddItemAtPlaceholder("FreeSounds", sld.szSound, eAlignHoriz.Center, fHeight: GLOBALSETTINGS.fSoundHeight);
+				AddItemAtPlaceholder("FreeSounds", sld.szSoundURL, eAlignHoriz.Center, fHeight: GLOBALSETTINGS.fSoundHeight);
+				AddItemAtPlaceholder("FreeSounds", ("by " + sld.szAuthor), eAlignHoriz.Center, fHeight: GLOBALSETTINGS.fSoundAuthorHeight);
+				AddItemAtPlaceholder("FreeSounds", sld.szAuthorURL, eAlignHoriz.Center, fHeight: GLOBALSETTINGS.fSoundAuthorHeight);
+				AddItemAtPlaceholder("FreeSounds", "", eAlignHoriz.Center, fHeight: GLOBALSETTINGS.fSoundSpacingHeight);	//	lines below entry
 			}
 		}
 

@@ -233,7 +233,7 @@ namespace Plank
 
             // Credits screen with buttons and info glyphs.
             CreditsScreen credsScreen = new CreditsScreen("Content\\XML\\Credits.xml",
-                eFonts.Miramonte_Bold, (Color)Color.White,
+                eFonts.Miramonte_Bold, Color.White,
                 null, null,
                 blinkButtons,
                 ig1);
@@ -318,7 +318,7 @@ namespace Plank
 			if (inputState.IsNewButtonPress(Buttons.LeftShoulder, ControllingPlayer, out playerIndex))
 			{
 				// Only the first grid component is toggled.
-				GLOBALOBJECTS.GridComponent[0].bDrawGrid=!GLOBALOBJECTS.GridComponent[0].bDrawGrid;
+				GLOBALOBJECTS.GridComponent[GLOBALSETTINGS.GRID_INDEX_LOGICAL].bDrawGrid=!GLOBALOBJECTS.GridComponent[GLOBALSETTINGS.GRID_INDEX_LOGICAL].bDrawGrid;
 			}
 
 			// See if the debug button was hit.

@@ -11,8 +11,8 @@ using Microsoft.Xna.Framework.Input;
 namespace Plank
 {
     /// <summary>
-    /// Debug menu for two overlay grids: entries 0-3 drive GridComponent[0] (logical grid), entries
-    /// 4-7 drive GridComponent[1] (screen grid). Handlers are shared between the two halves and
+    /// Debug menu for two overlay grids: entries 0-3 drive GridComponent[GLOBALSETTINGS.GRID_INDEX_LOGICAL] (logical grid), entries
+    /// 4-7 drive GridComponent[GLOBALSETTINGS.GRID_INDEX_SCREEN] (screen grid). Handlers are shared between the two halves and
     /// pick the grid from the entry index, so the entry order and count must stay as added below.
     /// </summary>
     class ExampleMenuGrid : MenuScreen
@@ -152,21 +152,21 @@ namespace Plank
         /// </summary>
         void SetMenuEntryText()
         {
-            meLogicalOnOff.Text = "Logical Grid's State: " + (GLOBALOBJECTS.GridComponent[0].bDrawGrid ? "On" : "Off");
+            meLogicalOnOff.Text = "Logical Grid's State: " + (GLOBALOBJECTS.GridComponent[GLOBALSETTINGS.GRID_INDEX_LOGICAL].bDrawGrid ? "On" : "Off");
 
-            meLogicalSpacingX.Text = "Logical Grid's X Spacing: " + GLOBALOBJECTS.GridComponent[0].GridParams.vGridSpacing.X;
-            meLogicalSpacingY.Text = "Logical Grid's Y Spacing: " + GLOBALOBJECTS.GridComponent[0].GridParams.vGridSpacing.Y;
+            meLogicalSpacingX.Text = "Logical Grid's X Spacing: " + GLOBALOBJECTS.GridComponent[GLOBALSETTINGS.GRID_INDEX_LOGICAL].GridParams.vGridSpacing.X;
+            meLogicalSpacingY.Text = "Logical Grid's Y Spacing: " + GLOBALOBJECTS.GridComponent[GLOBALSETTINGS.GRID_INDEX_LOGICAL].GridParams.vGridSpacing.Y;
             
             // iColorIndex indexes ActualGridColors directly, so it must stay within that array's
             // bounds.
-            meLogicalColor.Text = "Logical Grid's Color: " + GLOBALSETTINGS.ActualGridColors[GLOBALOBJECTS.GridComponent[0].GridParams.iColorIndex].ToString();
+            meLogicalColor.Text = "Logical Grid's Color: " + GLOBALSETTINGS.ActualGridColors[GLOBALOBJECTS.GridComponent[GLOBALSETTINGS.GRID_INDEX_LOGICAL].GridParams.iColorIndex].ToString();
 
-            meScreenOnOff.Text = "Screen Grid's State: " + (GLOBALOBJECTS.GridComponent[1].bDrawGrid ? "On" : "Off");
+            meScreenOnOff.Text = "Screen Grid's State: " + (GLOBALOBJECTS.GridComponent[GLOBALSETTINGS.GRID_INDEX_SCREEN].bDrawGrid ? "On" : "Off");
 
-            meScreenSpacingX.Text = "Screen Grid's X Spacing: " + GLOBALOBJECTS.GridComponent[1].GridParams.vGridSpacing.X;
-            meScreenSpacingY.Text = "Screen Grid's Y Spacing: " + GLOBALOBJECTS.GridComponent[1].GridParams.vGridSpacing.Y;
+            meScreenSpacingX.Text = "Screen Grid's X Spacing: " + GLOBALOBJECTS.GridComponent[GLOBALSETTINGS.GRID_INDEX_SCREEN].GridParams.vGridSpacing.X;
+            meScreenSpacingY.Text = "Screen Grid's Y Spacing: " + GLOBALOBJECTS.GridComponent[GLOBALSETTINGS.GRID_INDEX_SCREEN].GridParams.vGridSpacing.Y;
 
-            meScreenColor.Text = "Screen Grid's Color: " + GLOBALSETTINGS.ActualGridColors[GLOBALOBJECTS.GridComponent[1].GridParams.iColorIndex].ToString();
+            meScreenColor.Text = "Screen Grid's Color: " + GLOBALSETTINGS.ActualGridColors[GLOBALOBJECTS.GridComponent[GLOBALSETTINGS.GRID_INDEX_SCREEN].GridParams.iColorIndex].ToString();
         }
 
 

@@ -20,7 +20,7 @@ namespace Plank
 
 
         double fTransitionOnTime = 0.2;
-        double fTransitiOffOffTime = 0.2;
+        double fTransitionOffTime = 0.2;
 
         public HelpScreen()
             : base()
@@ -35,7 +35,7 @@ namespace Plank
             fHeight = ScreenMath.m_vLogicalScreenDims.Y * fPercentageOfScreenSafeAreaHeight;
 
             TransitionOnTime = TimeSpan.FromSeconds(fTransitionOnTime);
-            TransitionOffTime = TimeSpan.FromSeconds(fTransitiOffOffTime);
+            TransitionOffTime = TimeSpan.FromSeconds(fTransitionOffTime);
         }
 
         public override void HandleInput(InputState input)

@@ -19,16 +19,16 @@ namespace Plank
         /// <summary>
         /// Milliseconds a left or right direction must be held before auto-repeat starts.
         /// </summary>
-        public static double fDefaultMenuDelayLR = 250;
+        public static double fDefaultMenuDelayLR = GLOBALSETTINGS.fDefaultMenuDelayLR;
         /// <summary>
         /// Auto-repeat fires on Update counts that are a multiple of this. It must not be zero,
         /// because ProcessHeldButtons takes a modulo by it.
         /// </summary>
-        public static int iDefaultAutoRepeatFrequency = 3;
+        public static int iDefaultAutoRepeatFrequency = GLOBALSETTINGS.iDefaultAutoRepeatFrequency;
         /// <summary>
         /// A stick axis counts as pressed only beyond this magnitude, on a -1..1 scale.
         /// </summary>
-        public static float fDefaultDeadZone = .5f;
+        public static float fDefaultDeadZone = GLOBALSETTINGS.fDeadZone;
         private double _fDelayLR = fDefaultMenuDelayLR;
         public double fDelayLR { get { return _fDelayLR; } set { _fDelayLR = value; } }
         private int _iAutoRepeatFrequency = iDefaultAutoRepeatFrequency;

@@ -105,7 +105,7 @@ namespace Plank
             ILoadProgressCurrentItem loadProgressCurrentItem = m_LoadProgressManager;
 
             m_LoadProgressManager.CurrentItem = (int)LoadableItems.Animations;
-            GLOBALOBJECTS.SharedAnimations = new SharedAnimations(content, GLOBALSETTINGS.szFullAnimationContentRootPath, "Content\\XML\\Cinema\\Animations.XML", this.ScreenManager, false, loadProgressCurrentItem);
+            GLOBALOBJECTS.SharedAnimations = new SharedAnimations(content, GLOBALSETTINGS.szFullAnimationContentRootPath, GLOBALSETTINGS.szFullAnimationsFile, this.ScreenManager, false, loadProgressCurrentItem);
             m_LoadProgressManager.CurrentItem = (int)LoadableItems.Graphics;
             SharedGraphics.LoadContent(content, loadProgressCurrentItem);
             m_LoadProgressManager.CurrentItem = (int)LoadableItems.Avatars;
@@ -134,9 +134,9 @@ namespace Plank
         public override void LoadContent(ContentManager Content)
         {
             m_ProgressBar = new ProgressBar("Bitmaps\\Other\\ProgressBarBG", "Bitmaps\\Other\\ProgressBarFG", "Bitmaps\\Other\\ProgressKnob", Content);
-            m_ProgressBar.SetBGPosAndHeight(GLOBALSETTINGS.vLoadingBarPos, 5);
+            m_ProgressBar.SetBGPosAndHeight(GLOBALSETTINGS.vLoadingBarPos, GLOBALSETTINGS.fLoadingBarHeight);
             m_ProgressBar.SetIndicatorHeight(5);
-            m_ProgressBar.Direction = ProgressBarDirection.Right;
+            m_ProgressBar.Direction = GLOBALSETTINGS.LoadingBarDirection;
             m_ProgressBar.CurrentProgress = 0;
             ParameterizedThreadStart startThreadProc = new ParameterizedThreadStart(LoadingThreadProc);
             Thread loadingThread = new Thread(startThreadProc);
@@ -147,7 +147,7 @@ namespace Plank
         private void LoadLicenses(ILoadProgressCurrentItem loadProgressCurrentItem)
         {
             Timer timer = new Timer();
-            string szFile = "Content\\XML\\Licenses.xml";
+            string szFile = GLOBALSETTINGS.szXMLLicenses;
             HELPSTORAGE.FileExists(szFile);
             XElement licenses = XElement.Load(HELPSTORAGE.FileOpen(szFile));
             IEnumerable<XElement> licensesXML =
@@ -172,7 +172,7 @@ namespace Plank
         {
             Timer timer = new Timer();
 
-            string szFile = "Content\\XML\\FreeSounds.xml";
+            string szFile = GLOBALSETTINGS.szXMLSoundLicenses;
             HELPSTORAGE.FileExists(szFile);
             XElement licenses = XElement.Load(HELPSTORAGE.FileOpen(szFile));
             IEnumerable<XElement> licensesXML =
@@ -216,7 +216,7 @@ namespace Plank
         {
             Timer timer = new Timer();
             List<SceneDescriptor> scenes = new List<SceneDescriptor>();
-            string szFile = "Content\\XML\\Scenes.xml";
+            string szFile = GLOBALSETTINGS.szXMLScenesDeveloper;
             HELPSTORAGE.FileExists(szFile);
             XElement sceneDescriptors = XElement.Load(HELPSTORAGE.FileOpen(szFile));
             int currSceneIndex = 0;
@@ -323,13 +323,13 @@ namespace Plank
                         v2RightShift = v2RightFly * (new Vector2(m_StateTransition.LerpValue));
 
                     Vector2 v2FramePos = GLOBALSETTINGS.vLoadingWarningPos + v2RightShift;
-                    HELPSPRITE.DrawSpriteH(spriteBatch, SharedGraphics.m_Skull, 40f,
+                    HELPSPRITE.DrawSpriteH(spriteBatch, SharedGraphics.m_Skull, GLOBALSETTINGS.fLoadingWarningHeight,
                         v2FramePos, 0, SpriteEffects.None, Color.White);
                     Vector2 pos = v2FramePos + GLOBALSETTINGS.vWarningOffsetFromDiagram;
                     pos.Y += 20f;
                     pos.Y += 6;
-                    SharedFonts.DrawString(spriteBatch, eFonts.Miramonte_Bold, "Warning: Planking upon elevated surfaces\nor near animals can result in bodily harm.\nDo not attempt the following scenes in real life",
-                        pos, Color.White, 12f, eAlignHoriz.Center, eAlignVert.Center, false);
+                    SharedFonts.DrawString(spriteBatch, eFonts.Miramonte_Bold, GLOBALSETTINGS.szWarning,
+                        pos, Color.White, GLOBALSETTINGS.fWarningTextHeight, eAlignHoriz.Center, eAlignVert.Center, false);
                     // The warning sound starts on the first frame the skull is drawn, which is
                     // only after the graphics have loaded.
                     if (m_Warning == null)
@@ -349,13 +349,13 @@ namespace Plank
                     else
                         v2LeftShift = v2LeftFly * (new Vector2(1f - m_StateTransition.LerpValue));
 
-                    HELPSPRITE.DrawSpriteH(spriteBatch, SharedGraphics.m_ControllerDiagram, 50f,
+                    HELPSPRITE.DrawSpriteH(spriteBatch, SharedGraphics.m_ControllerDiagram, GLOBALSETTINGS.fLoadingControllerHeight,
                         GLOBALSETTINGS.vLoadingControllerPos + v2LeftShift, 0, SpriteEffects.None, Color.White);
                 }
             }
             m_ProgressBar.CurrentProgress = percentage;
             m_ProgressBar.Draw(spriteBatch, Color.White);
-            SharedFonts.DrawString(spriteBatch, eFonts.Miramonte_Bold, "Loading", GLOBALSETTINGS.vLoadingTextPos, Color.White, 5, eAlignHoriz.Center, eAlignVert.Center, false);
+            SharedFonts.DrawString(spriteBatch, eFonts.Miramonte_Bold, "Loading", GLOBALSETTINGS.vLoadingTextPos, Color.White, GLOBALSETTINGS.fLoadingTextHeight, eAlignHoriz.Center, eAlignVert.Center, false);
             spriteBatch.End();
         }
     }

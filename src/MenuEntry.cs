@@ -23,9 +23,9 @@ namespace Plank
 		/// Extra height factor applied, together with 1, when a selected entry is enlarged. See
 		/// GetTextProperties.
 		/// </summary>
-		protected float m_fMenuHeightScaleForSelected = 0.5f;
+		protected float m_fMenuHeightScaleForSelected = GLOBALSETTINGS.fMenuScaleAddForSelected;
 		protected Color m_FontMenuEntryHelpTextColor = GLOBALSETTINGS.FontMenuEntryHelpTextColor;
-		protected float m_fHelpTextHeight = 5;
+		protected float m_fHelpTextHeight = GLOBALSETTINGS.fHelpTextHeight;
 
 		/// <summary>
 		/// The text rendered for this entry.
@@ -410,10 +410,10 @@ namespace Plank
 			{
 				MENUENTRYINFO pInfo = this.Tag as MENUENTRYINFO;
 
-				color = pInfo.c;
-				fCurrentTextHeight = pInfo.f;
-				position = pInfo.v;
-				AlignHoriz = pInfo.j;
+				color = pInfo.color;
+				fCurrentTextHeight = pInfo.fHeight;
+				position = pInfo.vPos;
+				AlignHoriz = pInfo.just;
 			}
 			else
 			{

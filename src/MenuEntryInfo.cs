@@ -5,16 +5,16 @@ using Microsoft.Xna.Framework;
 /// </summary>
 class MENUENTRYINFO
 {
-    public MENUENTRYINFO(Vector2 p_v, float p_f, Color p_c, eAlignHoriz p_j)
+    public MENUENTRYINFO(Vector2 p_vPos, float p_fHeight, Color p_color, eAlignHoriz p_just)
     {
-        v = p_v;
-        f = p_f;
-        c = p_c;
-        j = p_j;
+        vPos = p_vPos;
+        fHeight = p_fHeight;
+        color = p_color;
+        just = p_just;
     }
 
-    public Vector2 v;
-    public float f;
-    public Color c;
-    public eAlignHoriz j;
+    public Vector2 vPos;
+    public float fHeight;
+    public Color color;
+    public eAlignHoriz just;
 }

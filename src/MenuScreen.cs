@@ -24,16 +24,16 @@ namespace Plank
         /// <summary>
         /// Default count of entries shown at once. Longer lists scroll and show arrow markers.
         /// </summary>
-        const int iDefaultScrollWindowSize = 10;
+        const int iDefaultScrollWindowSize = GLOBALSETTINGS.iDefaultScrollWindowSize;
         /// <summary>
         /// Milliseconds without input before the menu starts to fade, passed to
         /// MENUVISIBILITYSTATE.
         /// </summary>
-        const int iDelayBeforeFading = 5000;
+        const int iDelayBeforeFading = GLOBALSETTINGS.iDelayBeforeFading;
         /// <summary>
         /// Milliseconds the fade takes once it starts.
         /// </summary>
-        const int iFadeDuration = 2000;
+        const int iFadeDuration = GLOBALSETTINGS.iFadeDuration;
 
         #endregion
 
@@ -51,7 +51,7 @@ namespace Plank
             /// Each entry slot is 1.5 times the entry text height. With an entry height of 20,
             /// slots are 30 apart, and taps use the same 30-high strip.
             /// </summary>
-            private readonly float fExtraMenuSpaceFactor = 1.5f;
+            private readonly float fExtraMenuSpaceFactor = GLOBALSETTINGS.fExtraMenuSpaceFactor;
 
             private readonly eAlignHoriz m_FontJustification;
             private readonly MenuVerticalAlignment m_MenuVerticalAlignment;
@@ -292,8 +292,7 @@ namespace Plank
             {
                 case MenuGraphicType.Title:
                     {
-                        Vector2 vOut = new Vector2(0.0f, (fTransitionPosition * 10.0f) * -1.0f);
-                        return vOut;
+                        return new Vector2(0.0f, (fTransitionPosition * 10.0f) * -1.0f);
                     }
 
                 case MenuGraphicType.Item:
@@ -1321,12 +1320,12 @@ namespace Plank
                 return;
             }
 
-            SpriteBatch defersb = ScreenManager.SpriteBatch;
+            SpriteBatch screenSpriteBatch = ScreenManager.SpriteBatch;
 
 
             //Draw this last cuz he's a big guy
 
-            if (defersb != null)
+            if (screenSpriteBatch != null)
             {
                 // The items must be drawn before the title: item drawing opens the batch that
                 // title drawing closes.

@@ -21,8 +21,8 @@ namespace Plank
         //Font
         eFonts m_Font;
 
-        double fTransitionOnTime = .2;
-        double fTransitiOffOffTime = .2;
+        double fTransitionOnTime = GLOBALSETTINGS.fMsgBoxTransitionOnTime;
+        double fTransitionOffTime = GLOBALSETTINGS.fMsgBoxTransitionOffTime;
 
         SpriteFont m_SpriteFont;
 
@@ -60,7 +60,7 @@ namespace Plank
             // with m_Font.
             m_SpriteFont = SharedFonts.GetSpritefontFromEnum(eFonts.Miramonte_Bold);
             TransitionOnTime = TimeSpan.FromSeconds(fTransitionOnTime);
-            TransitionOffTime = TimeSpan.FromSeconds(fTransitiOffOffTime);
+            TransitionOffTime = TimeSpan.FromSeconds(fTransitionOffTime);
 
             const GestureType myGestures = GestureType.Tap;
             EnabledGestures = myGestures;

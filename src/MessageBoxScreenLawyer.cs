@@ -18,7 +18,7 @@ namespace Plank
         public MessageBoxScreenLawyer(string message, eFonts p_font, float fTextHeight, INFOGLYPHS[] glyphs)
             : base(message, p_font, fTextHeight, glyphs)
         {
-            m_Timer = new MoveBase(2000); ;
+            m_Timer = new MoveBase(GLOBALSETTINGS.iLawyerPopupDuration);
 
             //Handle timer
             ShowInfoGlyphs = false;

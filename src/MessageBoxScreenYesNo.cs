@@ -18,8 +18,8 @@ namespace Plank
         /// <summary>
         /// Fade-in and fade-out lengths in seconds, turned into TimeSpans in the constructor.
         /// </summary>
-        double fTransitionOnTime = 0.2;
-        double fTransitiOffOffTime = 0.2;
+        double fTransitionOnTime = GLOBALSETTINGS.fMsgBoxTransitionOnTime;
+        double fTransitionOffTime = GLOBALSETTINGS.fMsgBoxTransitionOffTime;
 
         #region Events
 
@@ -43,7 +43,7 @@ namespace Plank
             m_SpriteFont = SharedFonts.GetSpritefontFromEnum(eFonts.Miramonte_Bold);
 
             TransitionOnTime = TimeSpan.FromSeconds(fTransitionOnTime);
-            TransitionOffTime = TimeSpan.FromSeconds(fTransitiOffOffTime);
+            TransitionOffTime = TimeSpan.FromSeconds(fTransitionOffTime);
 
             // Only taps are enabled, which is the one gesture HandleInput looks for.
             EnabledGestures = GestureType.Tap;

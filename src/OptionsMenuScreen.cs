@@ -50,7 +50,7 @@ namespace Plank
         /// <param name="options">Here are the initial options</param>
         /// <param name="p_EventHandler">Called with the new options when they change or this screen goes away</param>
         public OptionsMenuScreen(OPTIONS options, EventHandler<OPTIONS> p_EventHandler) 
-            : base("Options", 12, 4.7f, eAlignHoriz.Left, MenuVerticalAlignment.Center, null)
+            : base("Options", GLOBALSETTINGS.fDefaultMenuTitleHeight, GLOBALSETTINGS.fOptionsMenuEntryHeight, eAlignHoriz.Left, MenuVerticalAlignment.Center, null)
         {
             m_EventHandler = p_EventHandler;
             // Both are copies, so edits here never touch the caller's object until it is passed
