@@ -79,7 +79,7 @@ namespace Plank
         /// </summary>
         public void Add(Texture2D p_spriteSheet, int p_iNumSprites, string p_szName)
         {
-            Add(p_spriteSheet, p_iNumSprites, p_szName, 60);
+            Add(p_spriteSheet, p_iNumSprites, p_szName, GLOBALSETTINGS.iDefaultSpriteFPS);
         }
         // all animations must be in 1 texture or Draw(Event) will need an extra parameter
         public void Add(Texture2D p_spriteSheet, int p_iNumSprites, string p_szName, int p_iFramesPerSecond)

@@ -66,7 +66,7 @@ namespace Plank
                         if (bLooping == false)
                         {
                             // don't let crossfade duration be longer than time left in either animation
-                            m_fCrossfadeDurationCurrent = Math.Min(m_fCrossfadeDurationCurrent, (float)m_Current.TimeLeftMS);
+                            m_fCrossfadeDurationCurrent = Math.Min(m_fCrossfadeDurationCurrent, m_Current.TimeLeftMS);
                             m_fCrossfadeDurationCurrent = Math.Min(m_fCrossfadeDurationCurrent, (float)(cad.Length.TotalMilliseconds / 4.0f));
                         }
                     }

@@ -40,19 +40,19 @@ namespace Plank
 
 
                 // Start a wandering spring
-                m_AvatarFrames[i].AddJointRotationSprings(AvatarSpringManager.MainBones, 4.0f, 0.005f, 0.5f);
+                m_AvatarFrames[i].AddJointRotationSprings(AvatarSpringManager.MainBones, GLOBALSETTINGS.fDefaultSpringStrength, GLOBALSETTINGS.fDefaultSpringRandomImpulseRange, GLOBALSETTINGS.fDefaultSpringDampening);
 
                 // iNumAvatars must be at least 4, or iNumPerRow is 0 and the division and modulo
                 // below throw. With 20 avatars, i = 7 gives row 1, column 2, so X = 2/5 × 40 − 20
                 // = −4.
-                int iNumPerRow = m_AvatarFrames.Length/4;
+                int iNumPerRow = m_AvatarFrames.Length/iNumRows;
                 int iRow = i/iNumPerRow;
                 int iColumn = i%iNumPerRow;
                 Vector3 v = Vector3.Zero;
                 v.X = (float)iColumn / (float)iNumPerRow * vTotalRange.X + vRangeMin.X;
                 // Rows use a fixed count of 4; a count that doesn't divide by 4 spills into a
                 // fifth row, past vRangeMax.Y.
-                v.Y = (float)iRow/4.0f* vTotalRange.Y + vRangeMin.Y;
+                v.Y = (float)iRow/iNumRows* vTotalRange.Y + vRangeMin.Y;
                 v.Z = HELPMATH.GetRandomFloatWithinBounds( vRangeMin.Z, vRangeMax.Z );
 
                 m_AvatarFrames[i].Position = v;

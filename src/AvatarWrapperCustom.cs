@@ -44,7 +44,7 @@ namespace Plank
         /// Sized for the 71 avatar bones; Update copies the active transform list into it, then
         /// applies head turns and springs here so the source list is left untouched.
         /// </summary>
-        Matrix[] currentBoneTransformsArray = new Matrix[71];
+        Matrix[] currentBoneTransformsArray = new Matrix[GLOBALSETTINGS.iAssumedBones];
 
         private AnimationSource currentSource;
 
@@ -75,7 +75,7 @@ namespace Plank
         /// <summary>
         /// Blink timing parameters; the wrapper only reads Blinking from it after each Update.
         /// </summary>
-        private BlinkState m_BlinkState = new BlinkState(80, 200, 5000);
+        private BlinkState m_BlinkState = new BlinkState(GLOBALSETTINGS.iBlinkDurationMS, GLOBALSETTINGS.iMinTimeBetweenBlinks, GLOBALSETTINGS.iMaxTimeBetweenBlinks);
         private bool m_bRespectBlinking = true;
 
         /// <summary>
@@ -120,14 +120,14 @@ namespace Plank
             // The avatar loads asynchronously; until the renderer state is Ready, IsLoaded is
             // false and both Update and Draw return early.
             m_Renderer = new AvatarRenderer(avatarDescription, true);
-            m_Results = new List<Matrix>(71);
+            m_Results = new List<Matrix>(GLOBALSETTINGS.iAssumedBones);
             for (int i = 0; i < 71; i++)
             {
                 m_Results.Add(Matrix.Identity);
             }
             // Overrides the field default of 1, so every avatar starts six units tall;
             // MidPosition, BoundingSphere and the box helper all derive from this scale.
-            m_fScale = 6.0f;
+            m_fScale = GLOBALSETTINGS.fCharacterScale;
         }
 
         public AvatarDescription Description
@@ -290,10 +290,8 @@ namespace Plank
             {
                 // Radius is half the scale and the centre is MidPosition, so the sphere spans from
                 // the feet to the top of the scale. For scale 6 this is centre y+3 and radius 3.
-                float fRadius = (float)m_fScale / 2.0f;
-                BoundingSphere bsTest = new BoundingSphere(MidPosition, fRadius);
-
-                return bsTest;
+                float fRadius = m_fScale / 2.0f;
+                return new BoundingSphere(MidPosition, fRadius);
             }
 
         }
@@ -637,8 +635,8 @@ namespace Plank
 
         private void DrawBoundingBox()
         {
-            Vector3 vHandBoundingBoxHelper1 = new Vector3(-(float)m_fScale / 2.0f, 0.0f, -(float)m_fScale / 2.0f);
-            Vector3 vHandBoundingBoxHelper2 = new Vector3((float)m_fScale / 2.0f, (float)m_fScale, (float)m_fScale / 2.0f);
+            Vector3 vHandBoundingBoxHelper1 = new Vector3(-m_fScale / 2.0f, 0.0f, -m_fScale / 2.0f);
+            Vector3 vHandBoundingBoxHelper2 = new Vector3(m_fScale / 2.0f, m_fScale, m_fScale / 2.0f);
 
 
             BoundingBox unitBoundingBox = new BoundingBox(m_vPosition + vHandBoundingBoxHelper1, m_vPosition + vHandBoundingBoxHelper2);

@@ -178,7 +178,7 @@ namespace Plank
 
             // One frame's duration is the time gap between the same bone in two consecutive frames
             // of the first loaded slice.
-            TimeSpan tskfd = GetKeyframeDuration();
+            TimeSpan tsKeyframeDuration = GetKeyframeDuration();
 
             int fnsToProcess = m_CustomAvatarAnimationDataLoaded.Length;
 
@@ -253,7 +253,7 @@ namespace Plank
                 // Update the duration.
                 tsNewDuration =
                     ProcessedKeyFrames[ProcessedKeyFrames.Count - 1].Time +
-                    tskfd;
+                    tsKeyframeDuration;
             }
  
             // Slide and offset are applied before the Head bone is reset, and both happen before

@@ -150,8 +150,7 @@ namespace Plank
             bool bVerticalPic;
             GetFullScreenDimensions(tex, out fTexHeightLogical, out fTexWidthLogical, out fPicAspectRatio, out bVerticalPic);
             FloatRect logicalRect = new FloatRect(-fTexWidthLogical / 2f, -fTexHeightLogical / 2f, fTexWidthLogical, fTexHeightLogical);
-            Rectangle screenRect = ScreenMath.LogicalToScreenRect(logicalRect).ToRectangle();
-            return screenRect;
+            return ScreenMath.LogicalToScreenRect(logicalRect).ToRectangle();
         }
 
         /// <summary>

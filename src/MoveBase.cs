@@ -54,8 +54,7 @@ namespace Plank
                 }
                 else
                 {
-                    int i = m_DurationMS - (int)m_ts.TotalMilliseconds;
-                    return i;
+                    return m_DurationMS - (int)m_ts.TotalMilliseconds;
                 }
             }
         }

@@ -85,13 +85,13 @@ namespace Plank
             float fTotalVert = ScreenMath.m_vLogicalScreenDims.Y - 2 * m_fTopAndBottomMargins;
             // Example: a logical height of 2, margins of 0.1, 3 rows and spacing of 0.05 gives
             // (1.8 - 0.1) / 3 = 0.567 per sprite.
-            m_fSpriteHeight = (fTotalVert - ((float)m_iNumSpaceRows) * m_fSpacing) / m_iNumRows;
+            m_fSpriteHeight = (fTotalVert - m_iNumSpaceRows * m_fSpacing) / m_iNumRows;
 
             m_fSpriteWidth = m_fSpriteHeight * 1.7777778f;
 
             // Width of one strip copy including trailing spacing; the scroll position wraps across
             // this distance.
-            m_fRightSide = (float)m_iRowSize * (m_fSpriteWidth + m_fSpacing);
+            m_fRightSide = m_iRowSize * (m_fSpriteWidth + m_fSpacing);
 
             //create the index sets
             m_IndicesSets = new TEXSETINDICES[3];
