@@ -142,11 +142,11 @@ namespace Plank
                 AudioDescriptor ad = sceneDescriptor.AudioDescriptors[a];
                 m_BackgroundSounds[a] = new SoundGroupPlayer(GLOBALOBJECTS.Sounds, ad.szName);
                 // A value of -1 keeps the player's own default delay.
-                if (-1 != ad.iAudioMinDelay)
+                if (AudioDescriptor.UNSPECIFIED != ad.iAudioMinDelay)
                 {
                     m_BackgroundSounds[a].MinDelay = ad.iAudioMinDelay;
                 }
-                if (-1 != ad.iAudioMaxDelay)
+                if (AudioDescriptor.UNSPECIFIED != ad.iAudioMaxDelay)
                 {
                     m_BackgroundSounds[a].MaxDelay = ad.iAudioMaxDelay;
                 }

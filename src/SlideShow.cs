@@ -563,11 +563,11 @@ namespace Plank
                     {
                         Write ( "    <VOLUME>" + audioDescriptor.fVolume + "</VOLUME>");
                     }
-                    if( audioDescriptor.iAudioMinDelay != -1 )
+                    if( audioDescriptor.iAudioMinDelay != AudioDescriptor.UNSPECIFIED )
                     {
                         Write ( "    <AUDIOMINDELAY>" + audioDescriptor.iAudioMinDelay + "</AUDIOMINDELAY>" );
                     }
-                    if( audioDescriptor.iAudioMaxDelay != -1 )
+                    if( audioDescriptor.iAudioMaxDelay != AudioDescriptor.UNSPECIFIED )
                     {
                         Write ( "    <AUDIOMAXDELAY>" + audioDescriptor.iAudioMaxDelay + "</AUDIOMAXDELAY>" );
                     }
