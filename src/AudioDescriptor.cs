@@ -30,7 +30,7 @@ namespace Plank
             iAudioMaxDelay = HELPXML.GetInt(root, "AUDIOMAXDELAY", false, UNSPECIFIED);
             fAudioMinPan = HELPXML.GetFloat(root, "AUDIOMINPAN", false, 0.0f);
             fAudioMaxPan = HELPXML.GetFloat(root, "AUDIOMAXPAN", false, 0.0f);
-            fVolume = HELPXML.GetFloat(root, "VOLUME", false, 0.5f);
+            fVolume = HELPXML.GetFloat(root, "VOLUME", false, GLOBALSETTINGS.fDefaultVolumeSound);
         }
     }
 }

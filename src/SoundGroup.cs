@@ -32,7 +32,7 @@ namespace Plank
         /// <summary>
         /// Volume for the group when no other is given.
         /// </summary>
-        private float m_fDefaultVolume = 0.5f;
+        private float m_fDefaultVolume = GLOBALSETTINGS.fDefaultVolumeSound;
 
         public float DefaultVolume
         {

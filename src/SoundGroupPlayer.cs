@@ -29,7 +29,7 @@ namespace Plank
         private float m_fMaxPan;
         private float m_fCurrentPan;
 
-        private float m_fCurrentVolume = 0.5f;
+        private float m_fCurrentVolume = GLOBALSETTINGS.fDefaultVolumeSound;
 
         private readonly SoundCollection m_soundCollectionBase; // sound collection that is playing
         private readonly string m_szSoundGroup;                 // sound group within that collection
