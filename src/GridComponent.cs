@@ -33,8 +33,8 @@ namespace Plank
         GRIDPARAMS m_GridParams;
         bool m_bDrawGrid;
         eFonts m_Font;
-        float m_fTextSize = 3f;
-        eAlignHoriz m_TextJust = eAlignHoriz.Left;
+        float m_fTextSize = GLOBALSETTINGS.fGridTextSize;
+        eAlignHoriz m_TextJust = GLOBALSETTINGS.GridTextJust;
 
         public GridComponent(Game game, int iDrawOrder, PrimitiveBatch p_PrimitiveBatch,
             bool bLogicalOrScreenCoordinates)

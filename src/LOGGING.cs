@@ -18,7 +18,7 @@ namespace Plank
         // You can enable and disable categories.
         // Write all logs in lower - case
 
-        static int _iLogLevel = 2;
+        static int _iLogLevel = GLOBALSETTINGS.iLogLevel;
         /// <summary>
         /// Category prefixes are off until EnableCategoryLogging turns them on.
         /// </summary>

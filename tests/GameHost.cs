@@ -126,7 +126,8 @@ namespace Plank.Tests
         }
 
         /// <summary>
-        /// Takes every screen above the title screen off the stack.
+        /// Takes every screen above the title screen off the stack and waits until the title has
+        /// finished coming back on.
         /// </summary>
         public void BackToTitle()
         {
@@ -142,7 +143,7 @@ namespace Plank.Tests
                     Screens.RemoveScreen(screen);
                 }
             });
-            Tick(2);
+            TickUntil(() => Title.ScreenState == ScreenState.Active);
         }
 
         /// <summary>

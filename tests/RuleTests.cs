@@ -11,7 +11,7 @@ using Xunit;
 namespace Plank.Tests
 {
     /// <summary>
-    /// The rules the jobs rest on, in the parts that need no graphics device.
+    /// The rules the game rests on, in the parts that need no graphics device.
     /// </summary>
     public class RuleTests
     {

@@ -9,15 +9,15 @@ using Xunit;
 namespace Plank.Tests
 {
     /// <summary>
-    /// The slideshow's jobs, started from the title screen as a player who is not signed in.
+    /// What the slideshow does, started from the title screen as a player who is not signed in.
     /// </summary>
     [Collection("Game")]
-    public class SlideShowJobTests
+    public class SlideShowTests
     {
         readonly GameHost m_Host;
         readonly SlideShow m_SlideShow;
 
-        public SlideShowJobTests(GameHost host)
+        public SlideShowTests(GameHost host)
         {
             m_Host = host;
             m_SlideShow = StartFromTheTitle();

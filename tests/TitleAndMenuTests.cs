@@ -9,14 +9,14 @@ using Xunit;
 namespace Plank.Tests
 {
     /// <summary>
-    /// The title screen's jobs, run on the real game the way a player runs them.
+    /// What the title screen and its menu do, run on the real game the way a player runs them.
     /// </summary>
     [Collection("Game")]
-    public class TitleAndMenuJobTests
+    public class TitleAndMenuTests
     {
         readonly GameHost m_Host;
 
-        public TitleAndMenuJobTests(GameHost host)
+        public TitleAndMenuTests(GameHost host)
         {
             m_Host = host;
             m_Host.BackToTitle();
