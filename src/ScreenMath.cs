@@ -290,7 +290,7 @@ namespace Plank
             {
                 // safe area is 80% of the screen.
                 // because it should stay centered, -size/2
-                return m_vLogicalScreenDims.Y * 0.80f / -2.0F;
+                return m_vLogicalScreenDims.Y * GLOBALSETTINGS.fSafeAreaPercentage / -2.0F;
             }
         }
 
@@ -304,7 +304,7 @@ namespace Plank
             {
                 // safe area is 80% of the screen.
                 // because it should stay centered, +size/2
-                return m_vLogicalScreenDims.Y * 0.80f / +2.0f;
+                return m_vLogicalScreenDims.Y * GLOBALSETTINGS.fSafeAreaPercentage / +2.0f;
             }
         }
 
@@ -317,7 +317,7 @@ namespace Plank
             {
                 // safe area is 80% of the screen.
                 // because it should stay centered, -size/2
-                return m_vLogicalScreenDims.X * 0.80f / -2.0F;
+                return m_vLogicalScreenDims.X * GLOBALSETTINGS.fSafeAreaPercentage / -2.0F;
             }
         }
 
@@ -330,7 +330,7 @@ namespace Plank
             {
                 // safe area is 80% of the screen.
                 // because it should stay centered, +size/2
-                return m_vLogicalScreenDims.X * 0.80f / +2.0f;
+                return m_vLogicalScreenDims.X * GLOBALSETTINGS.fSafeAreaPercentage / +2.0f;
             }
         }
 
