@@ -292,12 +292,9 @@ namespace Plank
 
         void InitScreenMath()
         {
-            float fLogicalScreenHeightInUnits = 100.0f * m_fScreenAspectRatio;
-
-
             ScreenMath.Init(
-                100 * m_fScreenAspectRatio,
-                100,
+                GLOBALSETTINGS.fLogicalScreenHeight * m_fScreenAspectRatio,
+                GLOBALSETTINGS.fLogicalScreenHeight,
                 GLOBALOBJECTS.GraphicsDevice.Viewport.Width,
                 GLOBALOBJECTS.GraphicsDevice.Viewport.Height,
                 m_fScreenAspectRatio
