@@ -11,8 +11,8 @@ using Microsoft.Xna.Framework.Input;
 namespace Plank
 {
     /// <summary>
-    /// Debug menu for two overlay grids: entries 0-3 drive GridComponent[GLOBALSETTINGS.GRID_INDEX_LOGICAL] (logical grid), entries
-    /// 4-7 drive GridComponent[GLOBALSETTINGS.GRID_INDEX_SCREEN] (screen grid). Handlers are shared between the two halves and
+    /// Debug menu for two overlay grids: entries 0-3 drive GridComponent[0] (logical grid), entries
+    /// 4-7 drive GridComponent[1] (screen grid). Handlers are shared between the two halves and
     /// pick the grid from the entry index, so the entry order and count must stay as added below.
     /// </summary>
     class ExampleMenuGrid : MenuScreen
